@@ -27,9 +27,9 @@ public class SQLManager : MonoBehaviour
     const string secretKey = "mySecretKey";
     string hash;
 
-    const string baseUrl = "https://game-server.example/";
-    const string getLeaderboardURL = "https://game-server.example/GetLeaderboard.php?";
-    const string setLeaderboardURL = "https://game-server.example/SendLeaderboard.php?";
+    public string baseUrl = "https://game-server.example/";
+    const string getLeaderboardURL = "GetLeaderboard.php?";
+    const string setLeaderboardURL = "SendLeaderboard.php?";
     const string addAccountURL = "AddAccount.php?";
 
     const string splitter1 = "||", splitter2 = "``";
@@ -92,7 +92,7 @@ public class SQLManager : MonoBehaviour
     public IEnumerator CoSetLeaderboard(string playerName, int highScore)
     {
         string hash = MD5(secretKey);
-        string postUrl = setLeaderboardURL + "playername=" + WWW.EscapeURL(playerName) + "&score=" + highScore + "&hash=" + hash;
+        string postUrl = baseUrl + setLeaderboardURL + "playername=" + WWW.EscapeURL(playerName) + "&score=" + highScore + "&hash=" + hash;
 
         // Post the URL to the site and create a download object to get the result.
         WWW post = new WWW(postUrl);
@@ -109,7 +109,7 @@ public class SQLManager : MonoBehaviour
     public IEnumerator CoSetPlayer(string playerName, string premium, int score)
     {
         string hash = MD5(secretKey);
-        string postUrl = "https://game-server.example/SendPlayer.php?" + "playername=" + WWW.EscapeURL(playerName) + "&premium=" + WWW.EscapeURL(premium) + "&score=" + score + "&hash=" + hash;
+        string postUrl = baseUrl + "SendPlayer.php?" + "playername=" + WWW.EscapeURL(playerName) + "&premium=" + WWW.EscapeURL(premium) + "&score=" + score + "&hash=" + hash;
 
         // Post the URL to the site and create a download object to get the result.
         WWW post = new WWW(postUrl);
@@ -126,7 +126,7 @@ public class SQLManager : MonoBehaviour
     public IEnumerator CoSetPremium(string playerName, string premium)
     {
         string hash = MD5(secretKey);
-        string postUrl = "https://game-server.example/SendPremium.php?" + "playername=" + WWW.EscapeURL(playerName) + "&premium=" + WWW.EscapeURL(premium) + "&hash=" + hash;
+        string postUrl = baseUrl + "SendPremium.php?" + "playername=" + WWW.EscapeURL(playerName) + "&premium=" + WWW.EscapeURL(premium) + "&hash=" + hash;
 
         // Post the URL to the site and create a download object to get the result.
         WWW post = new WWW(postUrl);
@@ -138,7 +138,7 @@ public class SQLManager : MonoBehaviour
     public IEnumerator CoSetAchievement(string playerName, int id, int value, string completed)
     {
         string hash = MD5(secretKey);
-        string postUrl = "https://game-server.example/SendAchievement.php?" + "playername=" + WWW.EscapeURL(playerName) + "&id=" + id + "&value=" + value + "&completed=" + WWW.EscapeURL(completed) + "&hash=" + hash;
+        string postUrl = baseUrl + "SendAchievement.php?" + "playername=" + WWW.EscapeURL(playerName) + "&id=" + id + "&value=" + value + "&completed=" + WWW.EscapeURL(completed) + "&hash=" + hash;
 
         // Post the URL to the site and create a download object to get the result.
         WWW post = new WWW(postUrl);
@@ -155,7 +155,7 @@ public class SQLManager : MonoBehaviour
     public IEnumerator CoSetLinkAccount(string userid, string playername)
     {
         string hash = MD5(secretKey);
-        string postUrl = "https://game-server.example/SendLinkAccount.php?" + "userid=" + WWW.EscapeURL(userid) + "&playername=" + WWW.EscapeURL(playername) + "&hash=" + hash;
+        string postUrl = baseUrl + "SendLinkAccount.php?" + "userid=" + WWW.EscapeURL(userid) + "&playername=" + WWW.EscapeURL(playername) + "&hash=" + hash;
 
         // Post the URL to the site and create a download object to get the result.
         WWW post = new WWW(postUrl);
@@ -172,7 +172,7 @@ public class SQLManager : MonoBehaviour
     public IEnumerator CoSetScore(string playerName, int id, int score)
     {
         string hash = MD5(secretKey);
-        string postUrl = "https://game-server.example/SendScore.php?" + "playername=" + WWW.EscapeURL(playerName) + "&id=" + id + "&score=" + score + "&hash=" + hash;
+        string postUrl = baseUrl + "SendScore.php?" + "playername=" + WWW.EscapeURL(playerName) + "&id=" + id + "&score=" + score + "&hash=" + hash;
 
         // Post the URL to the site and create a download object to get the result.
         WWW post = new WWW(postUrl);
@@ -184,7 +184,7 @@ public class SQLManager : MonoBehaviour
     public IEnumerator CoSetSpell(string playerName, string spell)
     {
         string hash = MD5(secretKey);
-        string postUrl = "https://game-server.example/SendScore.php?" + "playername=" + WWW.EscapeURL(playerName);
+        string postUrl = baseUrl + "SendScore.php?" + "playername=" + WWW.EscapeURL(playerName);
 
         // Post the URL to the site and create a download object to get the result.
         WWW post = new WWW(postUrl);
@@ -196,7 +196,7 @@ public class SQLManager : MonoBehaviour
     public IEnumerator CoSetLock(string playerName, string slotState)
     {
         string hash = MD5(secretKey);
-        string postUrl = "https://game-server.example/SendScore.php?" + "playername=" + WWW.EscapeURL(playerName);
+        string postUrl = baseUrl + "SendScore.php?" + "playername=" + WWW.EscapeURL(playerName);
 
         // Post the URL to the site and create a download object to get the result.
         WWW post = new WWW(postUrl);
@@ -208,7 +208,7 @@ public class SQLManager : MonoBehaviour
     public IEnumerator CoSetGold(string playerName, int gold)
     {
         string hash = MD5(secretKey);
-        string postUrl = "https://game-server.example/SendScore.php?" + "playername=" + WWW.EscapeURL(playerName);
+        string postUrl = baseUrl + "SendScore.php?" + "playername=" + WWW.EscapeURL(playerName);
 
         // Post the URL to the site and create a download object to get the result.
         WWW post = new WWW(postUrl);
@@ -220,7 +220,7 @@ public class SQLManager : MonoBehaviour
     public IEnumerator CoGetLeaderboard()
     {
         string hash = MD5(secretKey);
-        string getUrl = getLeaderboardURL + "&hash=" + hash;
+        string getUrl = baseUrl + getLeaderboardURL + "&hash=" + hash;
         
         WWW get = new WWW(getUrl);
         loadingCanvas.SetActive(true);
@@ -252,7 +252,7 @@ public class SQLManager : MonoBehaviour
     public IEnumerator CoGetPlayer(string playername)
     {
         string hash = MD5(secretKey);
-        string getUrl = "https://game-server.example/GetPlayer.php?playername=" + WWW.EscapeURL(playername) + "&hash=" + hash;
+        string getUrl = baseUrl + "GetPlayer.php?playername=" + WWW.EscapeURL(playername) + "&hash=" + hash;
         Debug.Log("<color=whitw>hihi </color>");
         WWW get = new WWW(getUrl);
         loadingCanvas.SetActive(true);
@@ -292,7 +292,7 @@ public class SQLManager : MonoBehaviour
     public IEnumerator CoGetNameList()
     {
         string hash = MD5(secretKey);
-        string getUrl = "https://game-server.example/GetNameList.php?" + "&hash=" + hash;
+        string getUrl = baseUrl + "GetNameList.php?" + "&hash=" + hash;
         
         WWW get = new WWW(getUrl);
         yield return get;
@@ -321,7 +321,7 @@ public class SQLManager : MonoBehaviour
     public IEnumerator CoGetAchievement(string playername)
     {
         string hash = MD5(secretKey);
-        string getUrl = "https://game-server.example/GetAchievement.php?playername=" + WWW.EscapeURL(playername) + "&hash=" + hash;
+        string getUrl = baseUrl + "GetAchievement.php?playername=" + WWW.EscapeURL(playername) + "&hash=" + hash;
         
         WWW get = new WWW(getUrl);
         loadingCanvas.SetActive(true);
@@ -353,7 +353,7 @@ public class SQLManager : MonoBehaviour
     public IEnumerator CoGetLinkAccount(string userid)
     {
         string hash = MD5(secretKey);
-        string getUrl = "https://game-server.example/GetLinkAccount.php?userid=" + WWW.EscapeURL(userid) + "&hash=" + hash;
+        string getUrl = baseUrl + "GetLinkAccount.php?userid=" + WWW.EscapeURL(userid) + "&hash=" + hash;
         
         WWW get = new WWW(getUrl);
         loadingCanvas.SetActive(true);
@@ -392,7 +392,7 @@ public class SQLManager : MonoBehaviour
     public IEnumerator CoGetScore(string playername)
     {
         string hash = MD5(secretKey);
-        string getUrl = "https://game-server.example/GetScore.php?playername=" + WWW.EscapeURL(playername) + "&hash=" + hash;
+        string getUrl = baseUrl + "GetScore.php?playername=" + WWW.EscapeURL(playername) + "&hash=" + hash;
         
         WWW get = new WWW(getUrl);
         loadingCanvas.SetActive(true);

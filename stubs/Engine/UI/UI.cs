@@ -6,7 +6,20 @@ using UnityEngine.Events;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    public class UnityEvent<T0>
+    {
+        readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
+
+        public void Invoke(T0 arg)
+        {
+            foreach (var l in listeners.ToArray()) l(arg);
+        }
+    }
 
     public class UnityEvent
     {
@@ -55,7 +68,10 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
+        public class SliderEvent : UnityEvent<float> { }
+
         public float value;
+        [System.NonSerialized] public SliderEvent onValueChanged = new SliderEvent();
     }
 
     public class InputField : Selectable
