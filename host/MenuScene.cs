@@ -8,8 +8,6 @@ using UnityEngine.UI;
 
 public static partial class Scenes
 {
-    static readonly string[] SpellNames = { "Slow Time", "Push Back", "Freeze", "Kill One", "Heal", "Eraser", "Cut Back", "Fly Away", "Bomb Away", "Pay Day" };
-
     static void Menu()
     {
         var camera = Obj("Main Camera");
@@ -29,35 +27,9 @@ public static partial class Scenes
         Obj("AdMobAds").AddComponent<AdMobAds>();
         Obj("FBManager").AddComponent<FBManager>();
 
-        var soundObject = Obj("SoundManager");
-        soundObject.tag = "SoundManager";
-        soundObject.AddComponent<AudioSource>();
-        var sound = soundObject.AddComponent<SoundManager>();
-        Sounds(sound, 3);
-        sound.bgmSource = Source("BGM", soundObject.transform);
-        sound.particleSource = Source("Particles", soundObject.transform);
-        sound.bombSource = Source("Bomb", soundObject.transform);
-        sound.starSource = Enumerable.Range(0, 5).Select(i => Source("Star" + i, soundObject.transform)).ToArray();
+        var sound = Sound();
 
-        var spells = Obj("SpellManager").AddComponent<SpellManager>();
-        spells.spellList = SpellNames.Select((n, i) => new Spell { name = n, id = i, amount = 1, sprite = Art(n) }).ToList();
-
-        // The loading screen, kept across scenes with SceneManage.
-        var loadingObject = Ui("Loading", null);
-        loadingObject.tag = "Loading";
-        var transition = loadingObject.AddComponent<LoadingTransition>();
-        transition.caster = loadingObject.AddComponent<GraphicRaycaster>();
-        transition.loadingImages = new[] { Picture("Background", loadingObject.transform) };
-        transition.loadingImages[0].color = new Color(1, 1, 1, 0);
-        transition.loadingText = new[] { Label("LoadingText", loadingObject.transform, "Loading") };
-        transition.loadingText[0].color = new Color(1, 1, 1, 0);
-        transition.loadingSlider = Ui("LoadingBar", loadingObject.transform).AddComponent<Slider>();
-        transition.tutorial = new GameObject[0];
-        var spinner = Picture("Spinner", loadingObject.transform);
-        var spin = spinner.gameObject.AddComponent<loading>();
-        spin.loadingText = spinner;
-        spin.sprite = Arts("Spinner", 30);
-        loadingObject.AddComponent<SceneManage>().loadingTransition = transition;
+        var spells = Spells();
 
         // The game manager, with the store and the leaderboard on its object.
         var managerObject = Obj("GameManager");
@@ -68,7 +40,7 @@ public static partial class Scenes
         game.bgm = sound.bgmSource;
         game.sfx = Source("SFX", managerObject.transform);
         game.scoreList = new List<LeaderboardManager.DataArray>();
-        game.loadingTransition = transition;
+        game.loadingTransition = LoadingScreen();
 
         var main = Panel("MainMenu", canvas, true);
         game.MainMenu = main;

@@ -33,6 +33,8 @@ public static partial class Scenes
         Engine.SetExecutionOrder(typeof(AdMobAds), -90);
         Engine.RegisterScene("Test_Menu", Menu);
         Engine.RegisterScene("TextToSpeech", TextToSpeechScreen);
+        Engine.RegisterScene("Test", Game);
+        Engine.RegisterScene("Test_Tutorial", Game);
     }
 
     /// <summary>Adds to the button a call of the public method, as a persistent listener does.</summary>
@@ -106,6 +108,31 @@ public static partial class Scenes
             if (f.FieldType == typeof(AudioClip)) f.SetValue(c, Sound(f.Name));
             else if (f.FieldType == typeof(AudioClip[])) f.SetValue(c, Enumerable.Range(0, arraySize).Select(i => Sound(f.Name + i)).ToArray());
         }
+    }
+
+    /// <summary>The SoundManager, tagged, with its sources and blank clips.</summary>
+    static SoundManager Sound()
+    {
+        var soundObject = Obj("SoundManager");
+        soundObject.tag = "SoundManager";
+        soundObject.AddComponent<AudioSource>();
+        var sound = soundObject.AddComponent<SoundManager>();
+        Sounds(sound, 3);
+        sound.bgmSource = Source("BGM", soundObject.transform);
+        sound.particleSource = Source("Particles", soundObject.transform);
+        sound.bombSource = Source("Bomb", soundObject.transform);
+        sound.starSource = Enumerable.Range(0, 5).Select(i => Source("Star" + i, soundObject.transform)).ToArray();
+        return sound;
+    }
+
+    static readonly string[] SpellNames = { "Slow Time", "Push Back", "Freeze", "Kill One", "Heal", "Eraser", "Cut Back", "Fly Away", "Bomb Away", "Pay Day" };
+
+    /// <summary>The SpellManager with the ten spells, in PowerSkill's order; kept across scenes.</summary>
+    static SpellManager Spells()
+    {
+        var spells = Obj("SpellManager").AddComponent<SpellManager>();
+        spells.spellList = SpellNames.Select((n, i) => new Spell { name = n, id = i, amount = 1, sprite = Art(n) }).ToList();
+        return spells;
     }
 
     /// <summary>The achievements in the order Tutorial.LoadAchievement reads them, with their goals.</summary>

@@ -66,6 +66,18 @@ sealed class Game : IDisposable
 
     static string PathOf(GameObject go) => go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
 
+    /// <summary>The words on screen still to type, as the player reads them.</summary>
+    public string[] Words() => Engine.SceneObjects()
+        .Select(g => g.GetComponent<WordDisplay>())
+        .Where(d => d != null && !d.isDead && d.transform.GetChild(0).gameObject.activeInHierarchy && d.text.text.Length > 0)
+        .Select(d => d.text.text.ToLower()).ToArray();
+
+    /// <summary>Types every word on screen, one a frame.</summary>
+    public void TypeAll()
+    {
+        foreach (var word in Words()) Do("type " + word);
+    }
+
     public T Find<T>() where T : Component => Engine.SceneObjects().Select(g => g.GetComponent<T>()).First(c => c != null);
 
     public string ServerFile => File.ReadAllText(Path.Combine(Data, "server", "server.json"));

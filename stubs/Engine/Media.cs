@@ -5,10 +5,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Animator : Behaviour
+    public class Animator : MonoBehaviour
     {
         public float speed = 1f;
         public string currentState;
+
+        /// <summary>The state the controller enters whenever the object is enabled.</summary>
+        public string entryState;
         Dictionary<string, List<(string method, float time)>> events = new Dictionary<string, List<(string, float)>>();
 
         /// <summary>As an animation clip's event would: when STATE plays, METHOD is called on this
@@ -17,6 +20,11 @@ namespace UnityEngine
         {
             if (!events.TryGetValue(state, out var list)) events[state] = list = new List<(string, float)>();
             list.Add((method, time));
+        }
+
+        void OnEnable()
+        {
+            if (entryState != null) Play(entryState);
         }
 
         public void Play(string stateName) => Play(stateName, -1);

@@ -185,11 +185,14 @@ namespace UnityEngine
         {
             for (var t = from.GetType(); t != typeof(Component) && t != null; t = t.BaseType)
             {
+                bool engine = t.Assembly == typeof(Object).Assembly;
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!Serialized(f, t.Assembly == typeof(Object).Assembly)) continue;
-                    if (!Copyable(f.FieldType)) continue;
-                    f.SetValue(to, CopyValue(f.GetValue(from), map));
+                    if (!Serialized(f, engine)) continue;
+                    // The engine's own components keep their settings by reference.
+                    var value = f.GetValue(from);
+                    if (engine) f.SetValue(to, value is Object o && map.TryGetValue(o, out var mapped) ? mapped : value);
+                    else if (Copyable(f.FieldType)) f.SetValue(to, CopyValue(value, map));
                 }
             }
         }
@@ -206,7 +209,7 @@ namespace UnityEngine
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return Copyable(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Copyable(t.GetGenericArguments()[0]);
-            if (t.Assembly == typeof(Object).Assembly) return true;
+            if (t.Assembly == typeof(Object).Assembly) return t.IsValueType;
             return t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t);
         }
 

@@ -1,0 +1,245 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class GameTests
+{
+    const string Ann = "SendPlayer.php?playername=ANN&premium=false&score=0";
+
+    /// <summary>Registered, and signed in when LINKED; then Basic, Play, and the loading screen.</summary>
+    static Game Enter(bool linked = false, int stage = 1)
+    {
+        var game = new Game(prefs: new Dictionary<string, object> { ["playerName"] = "ANN", ["playerLink"] = 0 }, seed: Ann);
+        if (linked) game.Do("call LoginManager.SignIn", "wait 0.2");
+        GameManager.stage = stage;
+        game.Do("call GameManager.Basic", "call GameManager.Play", "wait 4");
+        Assert.Equal("Test", Engine.SceneName);
+        return game;
+    }
+
+    static string NextWord(Game game)
+    {
+        for (int i = 0; i < 40 && game.Words().Length == 0; i++) game.Do("wait 0.25");
+        return game.Words().First();
+    }
+
+    static WordDisplay[] Displays() => Engine.SceneObjects().Select(g => g.GetComponent<WordDisplay>()).Where(d => d != null).ToArray();
+
+    static Animator Anim(Game game, string name) => GameObject.Find(name).GetComponent<Animator>();
+
+    [Fact]
+    public void TypingPicksTheEnemyByItsInitialAndKillsIt()
+    {
+        using var game = Enter();
+        var words = game.Find<WordManager>();
+        var word = NextWord(game);
+        Assert.Contains(words.doors, d => d.locked);
+        Assert.Equal(1, WordManager.enemyCount);
+
+        game.Do("type " + word[0]);
+        Assert.Equal(word.Substring(1).ToUpper(), game.Words().Single().ToUpper());
+        var next = words.keyboard.buttonList[char.ToUpper(word[1]) - 'A'];
+        Assert.True(next.enabled);
+        Assert.Equal(1, words.keyboard.buttonList.Count(b => b.enabled));
+
+        game.Do("type " + word.Substring(1), "wait 1.6");
+        Assert.Equal("500", game.Text("HUD/Score"));
+        Assert.Equal("5", game.Text("HUD/Gold"));
+        Assert.Equal(0, words.keyboard.buttonList.Count(b => b.enabled));
+
+        // The on-screen keys type as the keyboard does.
+        var second = NextWord(game);
+        foreach (var c in second) game.Do("press Key" + char.ToUpper(c));
+        game.Do("wait 1.6");
+        Assert.Equal("1000", game.Text("HUD/Score"));
+        Assert.Equal(word.Length + second.Length, words.correctCount);
+        Assert.Equal(0, Engine.Errors);
+    }
+
+    [Fact]
+    public void AMistypeResetsTheCombo()
+    {
+        using var game = Enter();
+        var words = game.Find<WordManager>();
+        var word = NextWord(game);
+        game.Do("type " + word.Substring(0, 2));
+        Assert.Equal(2, words.wordCount);
+        var wrong = "abcdefghijklmnopqrstuvwxyz".First(c => c != word[2]);
+        game.Do("type " + wrong);
+        Assert.Equal(0, words.wordCount);
+        Assert.Equal("XMark", Anim(game, "xMark").currentState);
+        Assert.Equal("x1", game.Text("Combo/Counter"));
+        Assert.Equal(word.ToUpper(), game.Words().Single().ToUpper());
+        Assert.Equal(3, words.typedCount);
+    }
+
+    [Fact]
+    public void TenWordsRaiseTheStageAndEachStageKeepsItsWordLengths()
+    {
+        using var game = Enter();
+        var seen = new List<(int stage, string word)>();
+        while (GameManager.stage == 1)
+        {
+            var word = NextWord(game);
+            seen.Add((GameManager.stage, word));
+            game.Do("type " + word);
+        }
+        Assert.Equal(10, seen.Count);
+        Assert.All(seen, s => Assert.InRange(s.word.Length, 1, 3));
+        Assert.True(WordManager.bossStage);
+    }
+
+    [Fact]
+    public void TheLengthRuleOfEveryStage()
+    {
+        using var game = Enter();
+        var rules = new Dictionary<int, (int min, int max)> { [1] = (1, 3), [2] = (1, 5), [3] = (3, 6), [4] = (4, 8), [5] = (4, 10), [6] = (6, 10), [7] = (6, 12), [8] = (8, 12), [9] = (8, 14), [10] = (10, 99), [14] = (10, 99) };
+        foreach (var rule in rules)
+        {
+            GameManager.stage = rule.Key;
+            for (int i = 0; i < 200; i++) Assert.InRange(WordGenerator.GetRandomWord().Length, rule.Value.min, rule.Value.max);
+        }
+    }
+
+    [Fact]
+    public void ANewInitialIsNeverOneAlreadyOnScreen()
+    {
+        using var game = Enter();
+        var words = game.Find<WordManager>();
+        game.Do("wait 6.5");
+        var live = words.words.Select(w => w.word[0]).ToList();
+        Assert.True(live.Count >= 2);
+        Assert.Equal(live.Count, live.Distinct().Count());
+        foreach (var w in words.words) Assert.False(words.CheckInitial(w.word));
+    }
+
+    /// <summary>Every half second for that long, types every word on screen but the spared enemy's.</summary>
+    static void Survive(Game game, float seconds, System.Action each = null, string spare = null)
+    {
+        for (float t = 0; t < seconds; t += 0.5f)
+        {
+            game.Do("wait 0.5");
+            each?.Invoke();
+            foreach (var d in Displays().Where(d => !d.isDead && d.text.text.Length > 0 && d.transform.GetChild(0).gameObject.activeSelf && !d.name.StartsWith(spare ?? "-")))
+                game.Do("type " + d.text.text.ToLower());
+        }
+    }
+
+    [Fact]
+    public void EnemiesWalkShootFireWordsComeAsElitesAndFromTheSides()
+    {
+        using var game = Enter(stage: 6);
+        var seen = new HashSet<string>();
+        var elite = new HashSet<string>();
+        var sides = 0;
+        var known = new HashSet<WordDisplay>();
+        Survive(game, 150, () =>
+        {
+            foreach (var d in Displays().Where(known.Add))
+            {
+                seen.Add(d.name.Replace("(Clone)", ""));
+                float x = d.transform.position.x;
+                if (x < 10 || x > 70) sides++;
+            }
+            foreach (var d in Displays().Where(d => d.name.StartsWith("Elite") && !d.isDead)) elite.Add(d.text.text);
+        }, spare: "Dragon");
+        var all = new[] { "Boss", "Dragon", "Archer", "Orc", "Gargoyle", "Elite", "FireWord", "ArrowWord" };
+        Assert.Empty(all.Except(seen));
+        Assert.True(elite.Count >= 2);
+        Assert.True(sides > 0);
+        Assert.Equal(0, game.Find<ScoreManager>().health);
+    }
+
+    static void WaitUntil(Game game, System.Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds && !condition(); t += 0.25f) game.Do("wait 0.25");
+        Assert.True(condition());
+    }
+
+    [Fact]
+    public void ThreeHitsEndTheGameWithASummaryAndANewHighScore()
+    {
+        using var game = Enter(linked: true);
+        var score = game.Find<ScoreManager>();
+        var border = game.Find<Border>();
+        game.Do("type " + NextWord(game));
+
+        WaitUntil(game, () => score.health == 1, 20);
+        Assert.Equal("2", game.Text("HUD/Hearts"));
+        Assert.True(border.invulnerable && border.blueShield.isPlaying);
+        Assert.Equal(1, WordManager.bombCount);
+        Assert.True(game.Find<WordManager>().explosionParticle.isPlaying);
+        WaitUntil(game, () => score.health == 2, 20);
+        Assert.True(border.redShield.isPlaying);
+        WaitUntil(game, () => game.Find<WordManager>().GetOver(), 20);
+
+        game.Do("wait 4");
+        Assert.Equal(score.score.ToString(), game.Text("Summary/Score"));
+        Assert.Equal("100.00%", game.Text("Summary/Accuracy"));
+        Assert.Equal(game.Find<WordManager>().highCombo.ToString(), game.Text("Summary/TopCombo"));
+        Assert.Equal("Incredible !", game.Text("Summary/Praise"));
+        Assert.Equal(1, score.starImage.Count(i => i.enabled));
+        Assert.Equal("New high score!", game.Text("Summary/HighScore/Text"));
+        Assert.Equal(score.score, GameManager.GetBasicScore());
+        Assert.Contains("\"ANN\":{\"Premium\":false,\"Score\":" + score.score, game.ServerFile);
+        Assert.Equal(GameManager.GetGold(), PlayerPrefs.GetInt("playerGold"));
+        Assert.True(GameManager.GetGold() >= 5);
+
+        game.Do("call WordManager.BackToMenu", "wait 1");
+        Assert.Equal(1f, GameObject.FindGameObjectWithTag("Loading").GetComponent<LoadingTransition>().loadingImages[0].color.a);
+        game.Do("wait 4");
+        Assert.Equal("Test_Menu", Engine.SceneName);
+        Assert.Equal(GameManager.GetBasicScore().ToString(), game.Text("MainMenu/BasicHighScore"));
+        Assert.Equal(0f, GameObject.FindGameObjectWithTag("Loading").GetComponent<LoadingTransition>().loadingImages[0].color.a);
+    }
+
+    [Fact]
+    public void TheBossSentenceIsTypedWordByWordIntoTheSpeechBubble()
+    {
+        using var game = Enter();
+        while (GameManager.stage == 1) game.Do("type " + NextWord(game));
+        Assert.Equal("AlertIn", Anim(game, "alertBanner").currentState);
+        WaitUntil(game, () => WordManager.bossUp, 10);
+        var boss = Displays().Single(d => d.isBoss);
+        var sentence = new List<string>();
+        while (!boss.isDead)
+        {
+            var word = boss.text.text.ToLower();
+            sentence.Add(word);
+            game.Do("type " + word);
+        }
+        var expected = string.Join(" ", sentence.Take(2)) + "\n" + string.Join(" ", sentence.Skip(2).Take(2));
+        Assert.StartsWith(expected, WordManager.speech);
+        game.Do("wait 7");
+        Assert.StartsWith(expected.Replace("\n", "\\n"), game.Text("Speech/Bubble/Text").Replace("\n", "\\n"));
+        Assert.True(WordManager.bossStage);
+        game.Do("wait 4");
+        Assert.False(WordManager.bossStage);
+        Assert.Equal(("1", "1", "3"), (game.Text("HUD/StageNumber"), game.Text("Progress/CurrentStage"), game.Text("Progress/NextStage")));
+        Assert.Equal(2, (int)typeof(ScoreManager).GetField("bossMultiplier", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(game.Find<ScoreManager>()));
+        Assert.All(game.Find<WordManager>().powerUp, b => Assert.True(b.interactable));
+    }
+
+    [Fact]
+    public void FloorsAreAddedAheadRemovedWhenPassedAndChangeWithTheStage()
+    {
+        using var game = Enter(stage: 3);
+        var player = GameObject.FindGameObjectWithTag("Player").transform;
+        GameObject[] Floors() => Engine.SceneObjects().Where(g => g.CompareTag("Floor")).ToArray();
+        var first = Floors().Where(f => f.transform.position.z > player.position.z).OrderBy(f => f.transform.position.z).First();
+        float farthest = Floors().Max(f => f.transform.position.z);
+        Assert.Equal("Forest(Clone)", first.name);
+        Assert.True(game.Find<FloorManager>().lighting[0].activeSelf);
+
+        WaitUntil(game, () => WordManager.bossUp, 10);
+        Survive(game, 16);
+        Assert.False(WordManager.bossStage);
+        Assert.True(first == null);
+        Assert.True(Floors().Max(f => f.transform.position.z) > farthest);
+        Assert.StartsWith("Mountain", Floors().OrderBy(f => f.transform.position.z).Last().name);
+        Assert.True(game.Find<FloorManager>().lighting[1].activeSelf);
+        Assert.False(game.Find<FloorManager>().lighting[0].activeSelf);
+    }
+}
