@@ -44,7 +44,7 @@ public static partial class Scenes
         movement.animator = playerAnimator;
         var borderObject = Obj("Border", rig.transform);
         borderObject.transform.localPosition = new Vector3(0, 0, 5);
-        Box(borderObject, new Vector3(80, 60, 4), true);
+        Box(borderObject, new Vector3(80, 20, 4), true);
         var border = borderObject.AddComponent<Border>();
         var camera = Tagged(Obj("Main Camera", rig.transform), "MainCamera");
         camera.AddComponent<Camera>();
@@ -204,7 +204,8 @@ public static partial class Scenes
         // Pause and quit panels.
         words.pauseMenu = Panel("PauseMenu", canvas, false);
         Btn("Resume", words.pauseMenu.transform, words, "PauseGame");
-        Btn("Restart", words.pauseMenu.transform, words, "Restart");
+        // Restart leaves the pause first.
+        On(Btn("Restart", words.pauseMenu.transform, words, "PauseGame"), words, "Restart");
         Btn("Quit", words.pauseMenu.transform, words, "Quit");
         words.quitConfirm = Panel("QuitConfirm", canvas, false);
         Label("Text", words.quitConfirm.transform, "Back to the menu?");
@@ -243,12 +244,12 @@ public static partial class Scenes
         {
             Enemy<Dragon>("Dragon", 20, fire, sound),
             Enemy<Archer>("Archer", 5, arrow, sound),
-            Enemy<Tangram>("Orc", 10, null, sound),
+            Enemy<Gargoyle>("Orc", 10, null, sound),
             Enemy<Gargoyle>("Gargoyle", 10, null, sound),
         };
         spawner.enemyPrefab[3].GetComponent<Animator>().entryState = "Fall";
         spawner.enemyPrefab[3].GetComponent<Animator>().AddEvent("Fall", "Fell", 0.3f);
-        spawner.elitePrefab = Enemy<Gargoyle>("Elite", 8, null, sound);
+        spawner.elitePrefab = Enemy<Tangram>("Elite", 8, null, sound);
         var boss = Enemy<Gargoyle>("Boss", 5, null, sound);
         boss.tag = "Boss";
         boss.AddComponent<AudioSource>();
@@ -268,8 +269,14 @@ public static partial class Scenes
         chest.reward = Enumerable.Range(0, 3).Select(ChestReward).ToArray();
         chest.specialReward = ChestReward(3);
 
-        // The falling words of letters (WordSpawner and Container).
+        // The falling words of letters (WordSpawner and Container), and the floor where they land.
         var wordCanvas = Ui("WordCanvas", canvas);
+        var wordFloor = Obj("WordFloor", wordCanvas.transform);
+        wordFloor.transform.position = new Vector3(430, -30, 0);
+        Box(wordFloor, new Vector3(900, 40, 200), true);
+        var landing = wordFloor.AddComponent<Border>();
+        (landing.soundManager, landing.wordManager, landing.scoreManager) = (sound, words, score);
+        (landing.blueShield, landing.redShield, landing.player) = (border.blueShield, border.redShield, border.player);
         var wordSpawner = Obj("WordSpawner").AddComponent<WordSpawner>();
         words.wordSpawner = wordSpawner;
         wordSpawner.wordCanvas = wordCanvas.transform;
@@ -387,7 +394,7 @@ public static partial class Scenes
         piece.AddComponent<Plane>();
         var sensor = Obj("Sensor", piece.transform);
         sensor.transform.localPosition = Quaternion.Inverse(FloorTurn) * new Vector3(0, 0, 25);
-        Box(sensor, new Vector3(80, 12, 20), true);
+        Box(sensor, new Vector3(80, 12, 4), true);
         sensor.AddComponent<Sensor>();
         return Prefab(piece);
     }

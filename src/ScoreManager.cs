@@ -293,7 +293,8 @@ public class ScoreManager : MonoBehaviour
 
             SpellManager.instance.SaveSpell();
         }
-        else
+        // Every mode keeps its high score: modes 2 and up on the leaderboard, the others under
+        // their score id.
         {
             if(newScore > highScore)
             {

@@ -6,35 +6,12 @@ using Xunit;
 
 public class GameTests
 {
-    const string Ann = "SendPlayer.php?playername=ANN&premium=false&score=0";
-
-    /// <summary>Registered, and signed in when LINKED; then Basic, Play, and the loading screen.</summary>
-    static Game Enter(bool linked = false, int stage = 1)
-    {
-        var game = new Game(prefs: new Dictionary<string, object> { ["playerName"] = "ANN", ["playerLink"] = 0 }, seed: Ann);
-        if (linked) game.Do("call LoginManager.SignIn", "wait 0.2");
-        GameManager.stage = stage;
-        game.Do("call GameManager.Basic", "call GameManager.Play", "wait 4");
-        Assert.Equal("Test", Engine.SceneName);
-        return game;
-    }
-
-    static string NextWord(Game game)
-    {
-        for (int i = 0; i < 40 && game.Words().Length == 0; i++) game.Do("wait 0.25");
-        return game.Words().First();
-    }
-
-    static WordDisplay[] Displays() => Engine.SceneObjects().Select(g => g.GetComponent<WordDisplay>()).Where(d => d != null).ToArray();
-
-    static Animator Anim(Game game, string name) => GameObject.Find(name).GetComponent<Animator>();
-
     [Fact]
     public void TypingPicksTheEnemyByItsInitialAndKillsIt()
     {
-        using var game = Enter();
+        using var game = Game.Enter();
         var words = game.Find<WordManager>();
-        var word = NextWord(game);
+        var word = game.NextWord();
         Assert.Contains(words.doors, d => d.locked);
         Assert.Equal(1, WordManager.enemyCount);
 
@@ -50,7 +27,7 @@ public class GameTests
         Assert.Equal(0, words.keyboard.buttonList.Count(b => b.enabled));
 
         // The on-screen keys type as the keyboard does.
-        var second = NextWord(game);
+        var second = game.NextWord();
         foreach (var c in second) game.Do("press Key" + char.ToUpper(c));
         game.Do("wait 1.6");
         Assert.Equal("1000", game.Text("HUD/Score"));
@@ -61,15 +38,15 @@ public class GameTests
     [Fact]
     public void AMistypeResetsTheCombo()
     {
-        using var game = Enter();
+        using var game = Game.Enter();
         var words = game.Find<WordManager>();
-        var word = NextWord(game);
+        var word = game.NextWord();
         game.Do("type " + word.Substring(0, 2));
         Assert.Equal(2, words.wordCount);
         var wrong = "abcdefghijklmnopqrstuvwxyz".First(c => c != word[2]);
         game.Do("type " + wrong);
         Assert.Equal(0, words.wordCount);
-        Assert.Equal("XMark", Anim(game, "xMark").currentState);
+        Assert.Equal("XMark", Game.Anim("xMark").currentState);
         Assert.Equal("x1", game.Text("Combo/Counter"));
         Assert.Equal(word.ToUpper(), game.Words().Single().ToUpper());
         Assert.Equal(3, words.typedCount);
@@ -78,11 +55,11 @@ public class GameTests
     [Fact]
     public void TenWordsRaiseTheStageAndEachStageKeepsItsWordLengths()
     {
-        using var game = Enter();
+        using var game = Game.Enter();
         var seen = new List<(int stage, string word)>();
         while (GameManager.stage == 1)
         {
-            var word = NextWord(game);
+            var word = game.NextWord();
             seen.Add((GameManager.stage, word));
             game.Do("type " + word);
         }
@@ -94,7 +71,7 @@ public class GameTests
     [Fact]
     public void TheLengthRuleOfEveryStage()
     {
-        using var game = Enter();
+        using var game = Game.Enter();
         var rules = new Dictionary<int, (int min, int max)> { [1] = (1, 3), [2] = (1, 5), [3] = (3, 6), [4] = (4, 8), [5] = (4, 10), [6] = (6, 10), [7] = (6, 12), [8] = (8, 12), [9] = (8, 14), [10] = (10, 99), [14] = (10, 99) };
         foreach (var rule in rules)
         {
@@ -106,7 +83,7 @@ public class GameTests
     [Fact]
     public void ANewInitialIsNeverOneAlreadyOnScreen()
     {
-        using var game = Enter();
+        using var game = Game.Enter();
         var words = game.Find<WordManager>();
         game.Do("wait 6.5");
         var live = words.words.Select(w => w.word[0]).ToList();
@@ -115,35 +92,23 @@ public class GameTests
         foreach (var w in words.words) Assert.False(words.CheckInitial(w.word));
     }
 
-    /// <summary>Every half second for that long, types every word on screen but the spared enemy's.</summary>
-    static void Survive(Game game, float seconds, System.Action each = null, string spare = null)
-    {
-        for (float t = 0; t < seconds; t += 0.5f)
-        {
-            game.Do("wait 0.5");
-            each?.Invoke();
-            foreach (var d in Displays().Where(d => !d.isDead && d.text.text.Length > 0 && d.transform.GetChild(0).gameObject.activeSelf && !d.name.StartsWith(spare ?? "-")))
-                game.Do("type " + d.text.text.ToLower());
-        }
-    }
-
     [Fact]
     public void EnemiesWalkShootFireWordsComeAsElitesAndFromTheSides()
     {
-        using var game = Enter(stage: 6);
+        using var game = Game.Enter(stage: 6);
         var seen = new HashSet<string>();
         var elite = new HashSet<string>();
         var sides = 0;
         var known = new HashSet<WordDisplay>();
-        Survive(game, 150, () =>
+        game.Survive(150, () =>
         {
-            foreach (var d in Displays().Where(known.Add))
+            foreach (var d in Game.Displays().Where(known.Add))
             {
                 seen.Add(d.name.Replace("(Clone)", ""));
                 float x = d.transform.position.x;
                 if (x < 10 || x > 70) sides++;
             }
-            foreach (var d in Displays().Where(d => d.name.StartsWith("Elite") && !d.isDead)) elite.Add(d.text.text);
+            foreach (var d in Game.Displays().Where(d => d.name.StartsWith("Elite") && !d.isDead)) elite.Add(d.text.text);
         }, spare: "Dragon");
         var all = new[] { "Boss", "Dragon", "Archer", "Orc", "Gargoyle", "Elite", "FireWord", "ArrowWord" };
         Assert.Empty(all.Except(seen));
@@ -152,28 +117,22 @@ public class GameTests
         Assert.Equal(0, game.Find<ScoreManager>().health);
     }
 
-    static void WaitUntil(Game game, System.Func<bool> condition, float seconds)
-    {
-        for (float t = 0; t < seconds && !condition(); t += 0.25f) game.Do("wait 0.25");
-        Assert.True(condition());
-    }
-
     [Fact]
     public void ThreeHitsEndTheGameWithASummaryAndANewHighScore()
     {
-        using var game = Enter(linked: true);
+        using var game = Game.Enter(linked: true);
         var score = game.Find<ScoreManager>();
         var border = game.Find<Border>();
-        game.Do("type " + NextWord(game));
+        game.Do("type " + game.NextWord());
 
-        WaitUntil(game, () => score.health == 1, 20);
+        game.WaitUntil(() => score.health == 1, 20);
         Assert.Equal("2", game.Text("HUD/Hearts"));
         Assert.True(border.invulnerable && border.blueShield.isPlaying);
         Assert.Equal(1, WordManager.bombCount);
         Assert.True(game.Find<WordManager>().explosionParticle.isPlaying);
-        WaitUntil(game, () => score.health == 2, 20);
+        game.WaitUntil(() => score.health == 2, 20);
         Assert.True(border.redShield.isPlaying);
-        WaitUntil(game, () => game.Find<WordManager>().GetOver(), 20);
+        game.WaitUntil(() => game.Find<WordManager>().GetOver(), 20);
 
         game.Do("wait 4");
         Assert.Equal(score.score.ToString(), game.Text("Summary/Score"));
@@ -198,11 +157,11 @@ public class GameTests
     [Fact]
     public void TheBossSentenceIsTypedWordByWordIntoTheSpeechBubble()
     {
-        using var game = Enter();
-        while (GameManager.stage == 1) game.Do("type " + NextWord(game));
-        Assert.Equal("AlertIn", Anim(game, "alertBanner").currentState);
-        WaitUntil(game, () => WordManager.bossUp, 10);
-        var boss = Displays().Single(d => d.isBoss);
+        using var game = Game.Enter();
+        while (GameManager.stage == 1) game.Do("type " + game.NextWord());
+        Assert.Equal("AlertIn", Game.Anim("alertBanner").currentState);
+        game.WaitUntil(() => WordManager.bossUp, 10);
+        var boss = Game.Displays().Single(d => d.isBoss);
         var sentence = new List<string>();
         while (!boss.isDead)
         {
@@ -225,7 +184,7 @@ public class GameTests
     [Fact]
     public void FloorsAreAddedAheadRemovedWhenPassedAndChangeWithTheStage()
     {
-        using var game = Enter(stage: 3);
+        using var game = Game.Enter(stage: 3);
         var player = GameObject.FindGameObjectWithTag("Player").transform;
         GameObject[] Floors() => Engine.SceneObjects().Where(g => g.CompareTag("Floor")).ToArray();
         var first = Floors().Where(f => f.transform.position.z > player.position.z).OrderBy(f => f.transform.position.z).First();
@@ -233,8 +192,8 @@ public class GameTests
         Assert.Equal("Forest(Clone)", first.name);
         Assert.True(game.Find<FloorManager>().lighting[0].activeSelf);
 
-        WaitUntil(game, () => WordManager.bossUp, 10);
-        Survive(game, 16);
+        game.WaitUntil(() => WordManager.bossUp, 10);
+        game.Survive(16);
         Assert.False(WordManager.bossStage);
         Assert.True(first == null);
         Assert.True(Floors().Max(f => f.transform.position.z) > farthest);

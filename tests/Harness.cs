@@ -37,10 +37,12 @@ sealed class Game : IDisposable
     public readonly Session Session;
 
     /// <summary>PREFS are PlayerPrefs saved by an earlier run, SEED calls to the server made before
-    /// the start (what other devices stored), SERVER another server's address.</summary>
-    public Game(string scene = "Test_Menu", Dictionary<string, object> prefs = null, string server = null, params string[] seed)
+    /// the start (what other devices stored), SERVER another server's address, SETUP the static
+    /// state that an earlier build left (the Tutorial's flags).</summary>
+    public Game(string scene = "Test_Menu", Dictionary<string, object> prefs = null, string server = null, Action setup = null, params string[] seed)
     {
         Statics.Restore();
+        setup?.Invoke();
         Directory.CreateDirectory(Data);
         if (prefs != null) File.WriteAllText(Path.Combine(Data, "PlayerPrefs.json"), System.Text.Json.JsonSerializer.Serialize(prefs));
         Session = new Session(1, Data, server);
@@ -66,16 +68,67 @@ sealed class Game : IDisposable
 
     static string PathOf(GameObject go) => go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
 
+    public const string Ann = "SendPlayer.php?playername=ANN&premium=false&score=0";
+
+    public static Dictionary<string, object> Registered(string name, int gold = 0) =>
+        new Dictionary<string, object> { ["playerName"] = name, ["playerLink"] = 0, ["playerGold"] = gold };
+
+    /// <summary>ANN registered, signed in when LINKED, enters a mode from the menu (Basic unless
+    /// MENU names other buttons) and plays it after the loading screen.</summary>
+    public static Game Enter(bool linked = false, int stage = 1, Action setup = null, params string[] menu)
+    {
+        var game = new Game(prefs: Registered("ANN"), setup: setup, seed: Ann);
+        if (linked) game.Do("call LoginManager.SignIn", "wait 0.2");
+        GameManager.stage = stage;
+        game.Do(menu.Length > 0 ? menu : new[] { "call GameManager.Basic" });
+        if (!menu.Contains("call GameManager.TutorialMode")) game.Do("call GameManager.Play");
+        game.Do("wait 4");
+        Xunit.Assert.StartsWith("Test", Engine.SceneName);
+        return game;
+    }
+
+    /// <summary>What the action prints to standard output.</summary>
+    public static string Printed(Action action)
+    {
+        var writer = new StringWriter();
+        var before = Console.Out;
+        Console.SetOut(writer);
+        try { action(); }
+        finally { Console.SetOut(before); }
+        return writer.ToString();
+    }
+
+    public static WordDisplay[] Displays() => Engine.SceneObjects().Select(g => g.GetComponent<WordDisplay>()).Where(d => d != null).ToArray();
+
+    public static Animator Anim(string name) => GameObject.Find(name).GetComponent<Animator>();
+
     /// <summary>The words on screen still to type, as the player reads them.</summary>
-    public string[] Words() => Engine.SceneObjects()
-        .Select(g => g.GetComponent<WordDisplay>())
-        .Where(d => d != null && !d.isDead && d.transform.GetChild(0).gameObject.activeInHierarchy && d.text.text.Length > 0)
+    public string[] Words() => Displays()
+        .Where(d => !d.isDead && d.transform.GetChild(0).gameObject.activeInHierarchy && d.text.text.Length > 0)
         .Select(d => d.text.text.ToLower()).ToArray();
 
-    /// <summary>Types every word on screen, one a frame.</summary>
-    public void TypeAll()
+    public string NextWord()
     {
-        foreach (var word in Words()) Do("type " + word);
+        for (int i = 0; i < 40 && Words().Length == 0; i++) Do("wait 0.25");
+        return Words().First();
+    }
+
+    /// <summary>Every half second for that long, types every word on screen but the spared enemy's.</summary>
+    public void Survive(float seconds, Action each = null, string spare = null)
+    {
+        for (float t = 0; t < seconds; t += 0.5f)
+        {
+            Do("wait 0.5");
+            each?.Invoke();
+            foreach (var d in Displays().Where(d => !d.isDead && d.text.text.Length > 0 && d.transform.GetChild(0).gameObject.activeSelf && !d.name.StartsWith(spare ?? "-")))
+                Do("type " + d.text.text.ToLower());
+        }
+    }
+
+    public void WaitUntil(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds && !condition(); t += 0.25f) Do("wait 0.25");
+        Xunit.Assert.True(condition());
     }
 
     public T Find<T>() where T : Component => Engine.SceneObjects().Select(g => g.GetComponent<T>()).First(c => c != null);

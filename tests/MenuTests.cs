@@ -9,20 +9,9 @@ using Xunit;
 
 public class MenuTests
 {
-    const string Ann = "SendPlayer.php?playername=ANN&premium=false&score=0";
+    const string Ann = Game.Ann;
 
-    static Dictionary<string, object> Registered(string name, int gold = 0) =>
-        new Dictionary<string, object> { ["playerName"] = name, ["playerLink"] = 0, ["playerGold"] = gold };
-
-    static string Printed(Action action)
-    {
-        var writer = new StringWriter();
-        var before = Console.Out;
-        Console.SetOut(writer);
-        try { action(); }
-        finally { Console.SetOut(before); }
-        return writer.ToString();
-    }
+    static Dictionary<string, object> Registered(string name, int gold = 0) => Game.Registered(name, gold);
 
     [Fact]
     public void StartShowsTheMenuWithTheNameListTheBannerAndThePrice()
@@ -142,7 +131,7 @@ public class MenuTests
         game.Do("call GameManager.SpellingBee", "call GameManager.Premium", "call GameManager.ProcessPurchase");
         Assert.Equal("Connect your Google Play account to purchase!", game.Text("MessagePanel/Message"));
         game.Do("call GameManager.ShowMessage", "call LoginManager.SignIn", "wait 0.1");
-        Assert.Contains("[Store] purchase declined", Printed(() => game.Do("call GameManager.ProcessPurchase")));
+        Assert.Contains("[Store] purchase declined", Game.Printed(() => game.Do("call GameManager.ProcessPurchase")));
         Assert.False(GameManager.GetSpelling());
         Assert.True(AdMobAds.bannerLoaded);
 
@@ -177,7 +166,7 @@ public class MenuTests
     {
         using var game = new Game(prefs: Registered("ANN", gold: 40), seed: Ann);
         game.Do("call GameManager.AchievementMenu");
-        Assert.Equal("Knowledge Is Power  0/50000", game.Text("AchievementWindow/Entry6"));
+        Assert.Equal("Knowledge Is Power  0/5000", game.Text("AchievementWindow/Entry6"));
         game.Do("call GameManager.AchievementMenu");
         Assert.False(game.Shows("AchievementWindow"));
 
@@ -185,7 +174,7 @@ public class MenuTests
         Assert.True(((RectTransform)GameObject.Find("Content").transform).anchoredPosition.y > 40);
         game.Do("call GameManager.Back");
         Assert.False(game.Shows("Credit"));
-        Assert.Contains("[OpenURL] market://details?id=", Printed(() => game.Do("call GameManager.RateUs")));
+        Assert.Contains("[OpenURL] market://details?id=", Game.Printed(() => game.Do("call GameManager.RateUs")));
 
         game.Do("call GameManager.OptionMenu", "call GameManager.ClearScore");
         Assert.False(PlayerPrefs.HasKey("playerGold"));
@@ -247,7 +236,7 @@ public class MenuTests
         using var game = new Game(scene: "TextToSpeech");
         game.Do("input InputText hello there", "input SpeedSlider 0.5", "input PitchSlider 1.5", "call test.ChangeLanguageUK");
         Assert.Equal("0.5", game.Text("Speed"));
-        Assert.Contains("[TTS en-GB speed 0.5 pitch 1.5] hello there", Printed(() => game.Do("call test.Speak")));
+        Assert.Contains("[TTS en-GB speed 0.5 pitch 1.5] hello there", Game.Printed(() => game.Do("call test.Speak")));
     }
 
     [Fact]
