@@ -31,6 +31,7 @@ public class Spawner : MonoBehaviour
     readonly WaitForSeconds wait30 = new WaitForSeconds(30);
     private void Start()
     {
+        SpawnDrone();
     }
     public void SpawnDrone()
     {

@@ -537,6 +537,7 @@ public class WordManager : MonoBehaviour
                 activeWord.TypeLetter();
                 keyboard.SetNextKey(activeWord.GetNextLetter());
                 wordCount += 1;
+                CheckCounter();
                 // correctCount counts every correct keystroke in the run, and Over turns it into
                 // totalCount for the combo achievement.
                 correctCount += 1;
@@ -566,6 +567,7 @@ public class WordManager : MonoBehaviour
                     word.TypeLetter();
                     keyboard.SetNextKey(activeWord.GetNextLetter());
                     wordCount += 1;
+                    CheckCounter();
                     correctCount += 1;
                     // Moves the chosen word's display 2 units toward the camera on z;
                     // ResetWordCount moves it back by the same amount.
@@ -589,6 +591,7 @@ public class WordManager : MonoBehaviour
                         bossWord.TypeLetter();
                         keyboard.SetNextKey(bossWord.GetNextLetter());
                         wordCount += 1;
+                        CheckCounter();
                         correctCount += 1;
                         if (combos.color == new Color(1, 1, 1, 0))
                         {
@@ -694,6 +697,7 @@ public class WordManager : MonoBehaviour
             bossWord.TypeLetter();
             keyboard.SetNextKey(bossWord.GetNextLetter());
             wordCount += 1;
+            CheckCounter();
             correctCount += 1;
             if (combos.color == new Color(1, 1, 1, 0))
             {
@@ -1083,9 +1087,9 @@ public class WordManager : MonoBehaviour
 
     public void ComboReward(float multiplier, string text)
     {
-        ScoreManager.comboMultiplier = 2;
+        ScoreManager.comboMultiplier = multiplier;
         wordCounter.text = "x" + ScoreManager.comboMultiplier;
-        rewardText.text = "Cool!";
+        rewardText.text = text;
         rewardText.transform.parent.GetComponent<Animator>().Play("SlideIn");
         soundManager.ComboSound();
     }
@@ -1294,9 +1298,6 @@ public class WordManager : MonoBehaviour
             powerUp[1].interactable = true;
             powerUp[2].interactable = true;
             powerUp[3].interactable = true;
-            specialPower = false;
-            // specialPower is set to false on the line above, so this branch does not run from
-            // here.
             if (specialPower)
             {
                 StartCoroutine(Special());

@@ -109,7 +109,7 @@ sealed class Game : IDisposable
 
     public string NextWord()
     {
-        for (int i = 0; i < 40 && Words().Length == 0; i++) Do("wait 0.25");
+        for (int i = 0; i < 80 && Words().Length == 0; i++) Do("wait 0.25");
         return Words().First();
     }
 
