@@ -242,15 +242,15 @@ public static partial class Scenes
         var arrow = Fire("ArrowWord", true);
         spawner.enemyPrefab = new[]
         {
-            Enemy<Dragon>("Dragon", 20, fire, sound),
-            Enemy<Archer>("Archer", 5, arrow, sound),
-            Enemy<Gargoyle>("Orc", 10, null, sound),
-            Enemy<Gargoyle>("Gargoyle", 10, null, sound),
+            Enemy<Dragon>("Dragon", 20, fire),
+            Enemy<Archer>("Archer", 5, arrow),
+            Enemy<Gargoyle>("Orc", 10, null),
+            Enemy<Gargoyle>("Gargoyle", 10, null),
         };
         spawner.enemyPrefab[3].GetComponent<Animator>().entryState = "Fall";
         spawner.enemyPrefab[3].GetComponent<Animator>().AddEvent("Fall", "Fell", 0.3f);
-        spawner.elitePrefab = Enemy<Tangram>("Elite", 8, null, sound);
-        var boss = Enemy<Gargoyle>("Boss", 5, null, sound);
+        spawner.elitePrefab = Enemy<Tangram>("Elite", 8, null);
+        var boss = Enemy<Gargoyle>("Boss", 5, null);
         boss.tag = "Boss";
         boss.AddComponent<AudioSource>();
         var bossScript = boss.AddComponent<Boss>();
@@ -412,7 +412,7 @@ public static partial class Scenes
 
     /// <summary>The parts of an enemy (or fire) that WordDisplay uses: the word canvas with its text
     /// as child 0, particles, the body, and an Animator and collider on the root.</summary>
-    static WordDisplay Display(GameObject go, SoundManager sound)
+    static WordDisplay Display(GameObject go)
     {
         var wordCanvas = Ui("WordCanvas", go.transform);
         var display = go.AddComponent<WordDisplay>();
@@ -429,10 +429,10 @@ public static partial class Scenes
         return display;
     }
 
-    static GameObject Enemy<T>(string name, float speed, GameObject projectile, SoundManager sound) where T : MonoBehaviour
+    static GameObject Enemy<T>(string name, float speed, GameObject projectile) where T : MonoBehaviour
     {
         var go = Tagged(Obj(name), "Enemy");
-        var display = Display(go, sound);
+        var display = Display(go);
         var mover = go.AddComponent<T>();
         SetField(mover, "speed", speed);
         SetField(mover, "wordDisplay", display);
@@ -444,7 +444,7 @@ public static partial class Scenes
     static GameObject Fire(string name, bool isArrow)
     {
         var go = Tagged(Obj(name), "Projectile");
-        var display = Display(go, null);
+        var display = Display(go);
         display.isFire = true;
         var ball = go.AddComponent<Fireball>();
         ball.speed = 20;

@@ -20,7 +20,6 @@ namespace UnityEngine
         Transform m_Transform;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
 

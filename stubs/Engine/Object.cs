@@ -199,7 +199,7 @@ namespace UnityEngine
 
         static bool Serialized(FieldInfo f, bool engineType)
         {
-            if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral) return false;
+            if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || f.IsLiteral) return false;
             if (engineType) return true;
             return f.IsPublic || f.IsDefined(typeof(SerializeField));
         }

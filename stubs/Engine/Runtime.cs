@@ -16,8 +16,6 @@ namespace UnityEngine
         public static float time => (float)now;
         internal static double timeAsDouble => now;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
-        public static float fixedDeltaTime => 0.02f;
         public static float realtimeSinceStartup => (float)real;
         public static int frameCount { get; private set; }
 
@@ -30,7 +28,6 @@ namespace UnityEngine
         internal static void Advance(float frame)
         {
             frameCount++;
-            unscaledDeltaTime = frame;
             deltaTime = frame * scale;
             now += deltaTime;
             real += frame;
@@ -40,7 +37,7 @@ namespace UnityEngine
         {
             now = real = 0;
             scale = 1f;
-            deltaTime = unscaledDeltaTime = 0;
+            deltaTime = 0;
             frameCount = 0;
         }
     }

@@ -17,8 +17,6 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName) => Engine.RequestScene(sceneName);
 
-        public static Scene GetActiveScene() => new Scene { name = Engine.SceneName };
-
         internal static void SceneLoaded(string name) => sceneLoaded?.Invoke(new Scene { name = name }, LoadSceneMode.Single);
 
         internal static void ClearHandlers() => sceneLoaded = null;

@@ -81,17 +81,7 @@ namespace UnityEngine
             set { m_LocalRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
         public Vector3 lossyScale => parentField == null ? m_LocalScale : Vector3.Scale(parentField.lossyScale, m_LocalScale);
-
-        public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -134,20 +124,11 @@ namespace UnityEngine
             if (dir.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(dir, Vector3.up);
         }
 
-        public Transform Find(string n)
-        {
-            foreach (var c in children)
-                if (c.gameObject.name == n) return c;
-            return null;
-        }
-
         public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
     }
 
     public sealed class RectTransform : Transform
     {
-        public Vector2 sizeDelta;
-
         public Vector2 anchoredPosition
         {
             get { return localPosition; }
