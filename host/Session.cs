@@ -140,7 +140,7 @@ public class Session : IDisposable
         return go;
     }
 
-    static string Path(GameObject go) => go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
+    public static string Path(GameObject go) => go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name;
 
     /// <summary>Every active Text, by path.</summary>
     public static string Show()

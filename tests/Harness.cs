@@ -60,13 +60,11 @@ sealed class Game : IDisposable
     /// <summary>The text of the active Text at that path (or path ending), null when none shows.</summary>
     public string Text(string path)
     {
-        var go = Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.GetComponent<Text>() != null && (g.name == path || PathOf(g).EndsWith("/" + path)));
+        var go = Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.GetComponent<Text>() != null && (g.name == path || Session.Path(g).EndsWith("/" + path)));
         return go?.GetComponent<Text>().text;
     }
 
-    public bool Shows(string path) => Engine.SceneObjects().Any(g => g.activeInHierarchy && (g.name == path || PathOf(g).EndsWith("/" + path)));
-
-    static string PathOf(GameObject go) => go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
+    public bool Shows(string path) => Engine.SceneObjects().Any(g => g.activeInHierarchy && (g.name == path || Session.Path(g).EndsWith("/" + path)));
 
     public const string Ann = "SendPlayer.php?playername=ANN&premium=false&score=0";
 
