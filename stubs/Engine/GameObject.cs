@@ -85,8 +85,6 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
-        public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
-
         /// <summary>Searches this object, then its children depth first, passing over children that
         /// are themselves switched off.</summary>
         public T GetComponentInChildren<T>()

@@ -10,7 +10,6 @@ namespace UnityEngine
     public class Object
     {
         [NonSerialized] internal bool destroyed;
-        [NonSerialized] internal bool destroyQueued;
         [NonSerialized] string objectName;
 
         public string name
@@ -76,10 +75,8 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public Component GetComponent(Type type) => owner.GetComponent(type);
         public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
         public bool CompareTag(string t) => owner.CompareTag(t);
-        public void SendMessage(string methodName) => owner.SendMessage(methodName);
     }
 
     public class Behaviour : Component
