@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -7,9 +6,6 @@ using Xunit;
 
 public class MenuTests
 {
-    const string Ann = Game.Ann;
-
-    static Dictionary<string, object> Registered(string name, int gold = 0) => Game.Registered(name, gold);
 
     [Fact]
     public void StartShowsTheMenuWithTheNameListTheBannerAndThePrice()
@@ -54,7 +50,7 @@ public class MenuTests
     [Fact]
     public void SigningInLinksTheAccountAndLoadsALinkedPlayer()
     {
-        using var game = new Game(prefs: Registered("ANN"), seed: Ann);
+        using var game = new Game(prefs: Game.Registered("ANN"), seed: Game.Ann);
         game.Do("call LoginManager.SignIn", "wait 0.1");
         Assert.True(LoginManager.linked);
         Assert.True(game.Shows("MainMenu/Premium"));
@@ -84,7 +80,7 @@ public class MenuTests
     [Fact]
     public void OptionsToggleMusicSoundAndVibration()
     {
-        using var game = new Game(prefs: Registered("ANN"), seed: Ann);
+        using var game = new Game(prefs: Game.Registered("ANN"), seed: Game.Ann);
         game.Do("call GameManager.OptionMenu", "call GameManager.BGMVol", "call GameManager.SFXVol", "call GameManager.VibrationToggle");
         Assert.Equal(0f, GameManager.bgmVolume);
         Assert.Equal(0f, GameManager.sfxVolume);
@@ -99,7 +95,7 @@ public class MenuTests
     [Fact]
     public void ModePanelsChooseModeAndGrade()
     {
-        using var game = new Game(prefs: Registered("ANN"), seed: Ann);
+        using var game = new Game(prefs: Game.Registered("ANN"), seed: Game.Ann);
         game.Do("call GameManager.Basic");
         Assert.True(game.Shows("BasicPlay/Play"));
         Assert.Equal(2, GameManager.mode);
@@ -125,7 +121,7 @@ public class MenuTests
     [Fact]
     public void PremiumIsDeclinedUnlessATestApprovesThePurchase()
     {
-        using var game = new Game(prefs: Registered("ANN"), seed: Ann);
+        using var game = new Game(prefs: Game.Registered("ANN"), seed: Game.Ann);
         game.Do("call GameManager.SpellingBee", "call GameManager.Premium", "call GameManager.ProcessPurchase");
         Assert.Equal("Connect your Google Play account to purchase!", game.Text("MessagePanel/Message"));
         game.Do("call GameManager.ShowMessage", "call LoginManager.SignIn", "wait 0.1");
@@ -147,7 +143,7 @@ public class MenuTests
     [Fact]
     public void TheLeaderboardListsFiftyRowsAndThePlayersRank()
     {
-        using var game = new Game(prefs: Registered("P7"), seed: Enumerable.Range(0, 60).Select(i => "SendPlayer.php?playername=P" + i + "&premium=false&score=" + (1000 - i)).ToArray());
+        using var game = new Game(prefs: Game.Registered("P7"), seed: Enumerable.Range(0, 60).Select(i => "SendPlayer.php?playername=P" + i + "&premium=false&score=" + (1000 - i)).ToArray());
         game.Do("call GameManager.OpenLeaderboard", "wait 0.1");
         var rows = GameObject.FindGameObjectsWithTag("LeaderboardClone");
         Assert.Equal(50, rows.Length);
@@ -162,7 +158,7 @@ public class MenuTests
     [Fact]
     public void AchievementsCreditsRateUsQuitAndClearScore()
     {
-        using var game = new Game(prefs: Registered("ANN", gold: 40), seed: Ann);
+        using var game = new Game(prefs: Game.Registered("ANN", gold: 40), seed: Game.Ann);
         game.Do("call GameManager.AchievementMenu");
         Assert.Equal("Knowledge Is Power  0/5000", game.Text("AchievementWindow/Entry6"));
         game.Do("call GameManager.AchievementMenu");
@@ -187,7 +183,7 @@ public class MenuTests
     [Fact]
     public void TheSpellShopSellsChestsUnlocksSlotsAndEquipsByDrag()
     {
-        using var game = new Game(prefs: Registered("ANN", gold: 100), seed: Ann);
+        using var game = new Game(prefs: Game.Registered("ANN", gold: 100), seed: Game.Ann);
         game.Do("call GameManager.SyllabusA", "call GameManager.SyllabusB 0", "call GameManager.SpellSelect");
         Assert.Equal("100", game.Text("SpellEquip/Gold"));
         game.Do("call SpellEquip.OnChest", "call SpellEquip.BuySkill");
@@ -214,7 +210,7 @@ public class MenuTests
     [Fact]
     public void EachUnlockedSlotRaisesTheNextOnesCost()
     {
-        using var game = new Game(prefs: Registered("ANN", gold: 300), seed: Ann);
+        using var game = new Game(prefs: Game.Registered("ANN", gold: 300), seed: Game.Ann);
         game.Do("call GameManager.SyllabusA", "call GameManager.SyllabusB 0", "call GameManager.SpellSelect");
         foreach (var cost in new[] { 50, 100 })
         {
@@ -240,7 +236,7 @@ public class MenuTests
     [Fact]
     public void VideoAdsShowsItsFakeVideoUntilItsButtonIsPressed()
     {
-        using var game = new Game(prefs: Registered("ANN"), seed: Ann);
+        using var game = new Game(prefs: Game.Registered("ANN"), seed: Game.Ann);
         bool watched = false;
         Assert.True(VideoAds.instance.ShowAds("reward", () => watched = true));
         Assert.True(game.Shows("FakeVideo"));
@@ -252,7 +248,7 @@ public class MenuTests
     [Fact]
     public void AnUnreachableServerShowsTheConnectionMessage()
     {
-        using var game = new Game(prefs: Registered("ANN"), server: "http://127.0.0.1:9/");
+        using var game = new Game(prefs: Game.Registered("ANN"), server: "http://127.0.0.1:9/");
         game.Do("wait 0.1");
         Assert.Equal("Cannot connect to destination host. Please check your internet connection", game.Text("ConnectionMessage/Text"));
         game.Do("call SQLManager.Close");
