@@ -45,8 +45,6 @@ public static partial class Scenes
         var main = Panel("MainMenu", canvas, true);
         game.MainMenu = main;
         var title = Label("Title", main.transform, "Spell the words, cast the lightning");
-        var highScore = Label("BasicHighScore", main.transform);
-        highScore.gameObject.AddComponent<GetScore>().mode = 2;
         var star = Picture("Star", main.transform);
         star.gameObject.AddComponent<StarTrigger>().audioSource = Source("StarSound", star.transform);
         Btn("Basic", main.transform, game, "Basic");
@@ -75,6 +73,7 @@ public static partial class Scenes
 
         // Mode panels.
         game.BasicPlay = Panel("BasicPlay", canvas, false);
+        Label("BasicHighScore", game.BasicPlay.transform).gameObject.AddComponent<GetScore>().mode = 2;
         Btn("Play", game.BasicPlay.transform, game, "Play");
         Btn("Back", game.BasicPlay.transform, game, "Back");
 
@@ -212,9 +211,11 @@ public static partial class Scenes
         equip.purchaseScreen = Ui("PurchaseScreen", shop, false);
         Label("Text", equip.purchaseScreen.transform, "Open a chest of five spells for 25 gold?");
         equip.purchasedButton = Btn("Buy", equip.purchaseScreen.transform, equip, "BuySkill");
+        Btn("Close", equip.purchaseScreen.transform, equip.purchaseScreen, "SetActive", false);
         equip.unlockScreen = Ui("UnlockScreen", shop, false);
         equip.unlockText = Label("Text", equip.unlockScreen.transform);
         equip.unlockButton = Btn("Unlock", equip.unlockScreen.transform, equip, "Unlock");
+        Btn("Close", equip.unlockScreen.transform, equip.unlockScreen, "SetActive", false);
         equip.rewardScreen = Ui("RewardScreen", shop);
         equip.reward = equip.rewardScreen.AddComponent<Animator>();
         equip.books = Enumerable.Range(0, 5).Select(i => Picture("Reward" + i, equip.rewardScreen.transform)).ToArray();

@@ -141,7 +141,7 @@ public static partial class Scenes
         var controller = go.AddComponent<AchievementController>();
         var goals = new (string name, int goal)[]
         {
-            ("The First Step", 1), ("Waaagggghhhh", 10), ("More Waaagggghhhh", 10), ("Victory Road", 20),
+            ("The First Step", 1), ("Waaagggghhhh", 10), ("More Waaagggghhhh", 10), ("Victory Road", 10),
             ("Dragon Slayer", 1), ("How Bad Can I Be?", 1), ("Knowledge Is Power", 5000), ("Combo Wombo", 200),
         };
         controller.achievements = goals.Select(g => new Achievement { name = g.name, goal = g.goal, icon = Art(g.name) }).ToArray();

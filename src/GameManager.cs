@@ -93,6 +93,7 @@ public class GameManager : MonoBehaviour{
 
     void Awake(){
         instance = this;
+        payday = 0;
 
         if(GameObject.FindGameObjectWithTag("Loading") != null){
             loadingTransition = GameObject.FindGameObjectWithTag("Loading").GetComponent<LoadingTransition>();
@@ -281,6 +282,7 @@ public class GameManager : MonoBehaviour{
         grade = syllabusMin;
         gradeText = syllabusText;
         gradeText.text = level[mode, syllabusMin];
+        syllabusScore.text = otherHighscore[mode, syllabusMin].ToString();
     }
 
     public void Syllabus3(){
@@ -294,6 +296,7 @@ public class GameManager : MonoBehaviour{
         grade = syllabusMin;
         gradeText = syllabusText;
         gradeText.text = level[mode, syllabusMin];
+        syllabusScore.text = otherHighscore[mode, syllabusMin].ToString();
     }
 
     public void SpellingBee(){

@@ -53,7 +53,8 @@ public class NameChecker : MonoBehaviour
 
     public void InitializeName()
     {
-        if (LoginManager.linked)
+        // The linked account's row comes with CoGetLinkAccount, which calls this again.
+        if (LoginManager.linked && linkedName.Count > 0)
         {
             if (System.Convert.ToInt32(linkedName[0].data[0]) == 0)
             {

@@ -270,8 +270,12 @@ public class ScoreManager : MonoBehaviour
             int[] wordScore = new int[3] { sylScore[0] * wordLength[0], sylScore[1] * wordLength[1], sylScore[2] * wordLength[2] };
             int total = 0;
 
-            difficultiesText.text = GameManager.difficultiesStr[GameManager.grade];
-            difficultiesText.color = difficultiesColor[GameManager.grade];
+            // Only Syllabus A's grades 0 to 2 have a difficulty to show.
+            if(GameManager.grade < GameManager.difficultiesStr.Length)
+            {
+                difficultiesText.text = GameManager.difficultiesStr[GameManager.grade];
+                difficultiesText.color = difficultiesColor[GameManager.grade];
+            }
             word1Text.text = wordLength[0].ToString() + " LETTER WORD";
             word2Text.text = wordLength[1].ToString() + " LETTER WORD";
             word3Text.text = wordLength[2].ToString() + " LETTER WORD";

@@ -982,6 +982,7 @@ public class WordManager : MonoBehaviour
 
         GameManager.inGame = true;
         GameManager.stage = 1;
+        GameManager.payday = 0;
         wordCount = 0;
         highCombo = 0;
         typedCount = 0;

@@ -99,7 +99,7 @@ public class GameTests
         var elite = new HashSet<string>();
         var sides = 0;
         var known = new HashSet<WordDisplay>();
-        game.Survive(150, () =>
+        void Look()
         {
             foreach (var d in Game.Displays().Where(known.Add))
             {
@@ -108,7 +108,11 @@ public class GameTests
                 if (x < 10 || x > 70) sides++;
             }
             foreach (var d in Game.Displays().Where(d => d.name.StartsWith("Elite") && !d.isDead)) elite.Add(d.text.text);
-        }, spare: "Dragon");
+            // A dead archer or dragon shoots no more.
+            Assert.DoesNotContain(Game.Displays(), d => d.isDead && (d.GetComponent<Archer>() || d.GetComponent<Dragon>()) && d.GetComponent<Animator>().currentState == "Attack");
+        }
+        // Dragons are spared, and archers until one shoots.
+        game.Survive(150, Look, spare: d => d.name.StartsWith("Dragon") || d.name.StartsWith("Archer") && !seen.Contains("ArrowWord"));
         var all = new[] { "Boss", "Dragon", "Archer", "Orc", "Gargoyle", "Elite", "FireWord", "ArrowWord" };
         Assert.Empty(all.Except(seen));
         Assert.True(elite.Count >= 2);
@@ -145,11 +149,15 @@ public class GameTests
         Assert.Equal(GameManager.GetGold(), PlayerPrefs.GetInt("playerGold"));
         Assert.True(GameManager.GetGold() >= 5);
 
+        // Back in the menu, still signed in, the Basic panel shows the linked player's score as
+        // the server now has it.
+        game.Seed("SendLeaderboard.php?playername=ANN&score=99999");
         game.Do("call WordManager.BackToMenu", "wait 1");
         Assert.Equal(1f, GameObject.FindGameObjectWithTag("Loading").GetComponent<LoadingTransition>().loadingImages[0].color.a);
-        game.Do("wait 4");
+        game.Do("wait 4", "call GameManager.Basic");
         Assert.Equal("Test_Menu", Engine.SceneName);
-        Assert.Equal(GameManager.GetBasicScore().ToString(), game.Text("MainMenu/BasicHighScore"));
+        Assert.Equal("99999", game.Text("BasicPlay/BasicHighScore"));
+        Assert.Equal(0, Engine.Errors);
         Assert.Equal(0f, GameObject.FindGameObjectWithTag("Loading").GetComponent<LoadingTransition>().loadingImages[0].color.a);
     }
 

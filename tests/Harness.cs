@@ -111,14 +111,14 @@ sealed class Game : IDisposable
         return Words().First();
     }
 
-    /// <summary>Every half second for that long, types every word on screen but the spared enemy's.</summary>
-    public void Survive(float seconds, Action each = null, string spare = null)
+    /// <summary>Every half second for that long, types every word on screen but the spared enemies'.</summary>
+    public void Survive(float seconds, Action each = null, Func<WordDisplay, bool> spare = null)
     {
         for (float t = 0; t < seconds; t += 0.5f)
         {
             Do("wait 0.5");
             each?.Invoke();
-            foreach (var d in Displays().Where(d => !d.isDead && d.text.text.Length > 0 && d.transform.GetChild(0).gameObject.activeSelf && !d.name.StartsWith(spare ?? "-")))
+            foreach (var d in Displays().Where(d => !d.isDead && d.text.text.Length > 0 && d.transform.GetChild(0).gameObject.activeSelf && !(spare?.Invoke(d) ?? false)))
                 Do("type " + d.text.text.ToLower());
         }
     }

@@ -95,7 +95,7 @@ public class MenuTests
     [Fact]
     public void ModePanelsChooseModeAndGrade()
     {
-        using var game = new Game(prefs: Game.Registered("ANN"), seed: Game.Ann);
+        using var game = new Game(prefs: Game.Registered("ANN"), seed: new[] { Game.Ann, "SendScore.php?playername=ANN&id=11&score=700", "SendScore.php?playername=ANN&id=15&score=600" });
         game.Do("call GameManager.Basic");
         Assert.True(game.Shows("BasicPlay/Play"));
         Assert.Equal(2, GameManager.mode);
@@ -108,8 +108,11 @@ public class MenuTests
         Assert.Equal(8, GameManager.grade);
         game.Do("call GameManager.Right", "call GameManager.Right");
         Assert.Equal("2", game.Text("SyllabusPlay/Grade"));
+        game.Do("call GameManager.Back", "call GameManager.Syllabus2");
+        Assert.Equal("700", game.Text("SyllabusPlay/HighScore"));
         game.Do("call GameManager.Back", "call GameManager.Syllabus3");
         Assert.Equal("7", game.Text("SyllabusPlay/Grade"));
+        Assert.Equal("600", game.Text("SyllabusPlay/HighScore"));
         game.Do("call GameManager.Back", "call GameManager.SpellingBee");
         Assert.True(game.Shows("SpellingLock"));
         Assert.False(game.Shows("SpellingPlay"));
@@ -205,6 +208,12 @@ public class MenuTests
         Assert.Equal(1, PlayerPrefs.GetInt("slot1"));
         Assert.Equal(new[] { -1, 5, -1, -1 }, SpellManager.instance.activeSpell);
         Assert.False(game.Shows("Slot1/Locker"));
+
+        // With too little gold the chest can't be bought, and its dialog closes.
+        game.Do("call SpellEquip.OnChest", "call SpellEquip.BuySkill", "call SpellEquip.OnChest");
+        Assert.False(game.Find<SpellEquip>().purchasedButton.interactable);
+        game.Do("call GameObject.SetActive False");
+        Assert.False(game.Shows("PurchaseScreen"));
     }
 
     [Fact]
@@ -221,6 +230,8 @@ public class MenuTests
         game.Do("call SpellSlot.OnLock");
         Assert.Equal("Unlock this slot for 200 gold ?", game.Text("UnlockScreen/Text"));
         Assert.False(game.Find<SpellEquip>().unlockButton.interactable);
+        game.Do("call GameObject.SetActive False");
+        Assert.False(game.Shows("UnlockScreen"));
         Assert.Equal("150", game.Text("SpellEquip/Gold"));
     }
 

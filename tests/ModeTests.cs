@@ -155,6 +155,14 @@ public class ModeTests
         Assert.True(total > 0);
         Assert.Equal(total * int.Parse(game.Text("SyllabusSummary/Distance")) * 2, int.Parse(game.Text("SyllabusSummary/Total")));
         Assert.Matches("\"9\":" + score.score + "[,}]", game.ServerFile);
+
+        // Syllabus 1's fourth grade, which has no difficulty name, ends in its summary too.
+        using var fourth = Game.Enter(linked: true, menu: new[] { "call GameManager.Syllabus1", "call GameManager.Right", "call GameManager.Right", "call GameManager.Right", "call GameManager.SpellSelect" });
+        fourth.Do("type " + fourth.NextWord());
+        Die(fourth);
+        fourth.Do("wait 4");
+        Assert.Equal("12 LETTER WORD", fourth.Text("SyllabusSummary/Word1"));
+        Assert.Matches("\"12\":" + fourth.Find<ScoreManager>().score + "[,}]", fourth.ServerFile);
     }
 
     [Fact]
@@ -214,6 +222,12 @@ public class ModeTests
         int gold = GameManager.GetGold();
         game.Do("type " + words.words[0].word, "wait 0.1");
         Assert.Equal(gold + 6, GameManager.GetGold());
+
+        // A new game starts without the Pay Day bonus.
+        game.Do("call WordManager.PauseGame", "call WordManager.Restart", "wait 1.1");
+        gold = GameManager.GetGold();
+        game.Do("type " + game.NextWord(), "wait 0.1");
+        Assert.Equal(gold + 5, GameManager.GetGold());
     }
 
     static void NewPlayer() => Tutorial.fairyUnlocked = Tutorial.archerUnlocked = Tutorial.timeUnlocked = Tutorial.bossUnlocked =
@@ -235,14 +249,14 @@ public class ModeTests
         Assert.Equal(new[] { "Orc(Clone)" }, kinds);
         game.WaitUntil(() => game.Find<WordManager>().GetOver(), 10);
         Assert.True(game.Find<WordManager>().cleared);
-        Assert.Equal("Waaagggghhhh", game.Text("AchievementBanner/Name"));
+        Assert.Equal("Victory Road", game.Text("AchievementBanner/Name"));
         Assert.Equal("Expand", Game.Anim("AchievementPop").currentState);
-        Assert.Contains("\"0\":[\"1\",\"true\"],\"1\":[\"10\",\"true\"]", game.ServerFile);
+        Assert.Contains("\"0\":[\"1\",\"true\"],\"1\":[\"10\",\"true\"],\"2\":[\"0\",\"false\"],\"3\":[\"10\",\"true\"]", game.ServerFile);
 
         // Back in the menu, the next sign-in loads them, and the Tutorial opens its next steps.
         game.Do("call WordManager.BackToMenu", "wait 5");
-        Assert.True(Tutorial.fairyUnlocked && Tutorial.archerUnlocked);
-        Assert.Equal("3/6", game.Text("MainMenu/Tutorial/Text"));
+        Assert.True(Tutorial.fairyUnlocked && Tutorial.archerUnlocked && Tutorial.bossUnlocked);
+        Assert.Equal("4/6", game.Text("MainMenu/Tutorial/Text"));
     }
 
     [Fact]

@@ -126,7 +126,7 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, null, routine);
 
-        public void StopAllCoroutines() => Engine.StopCoroutine(this, null, null);
+        public void StopAllCoroutines() => Engine.StopCoroutine(this, null, null, true);
 
         public static void print(object message) => Debug.Log(message);
     }
