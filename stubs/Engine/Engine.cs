@@ -151,7 +151,7 @@ namespace UnityEngine
                     else
                     {
                         if (before.Contains(mb)) Sleep(mb);
-                        StopCoroutine(mb, null, null, true);
+                        StopCoroutine(mb, null, true);
                     }
                 }
             }
@@ -197,8 +197,6 @@ namespace UnityEngine
                 if (mb.started && Live(mb)) Call(mb, "Update");
             RunCoroutines();
             RunAnimationEvents();
-            foreach (var mb in Sorted())
-                if (mb.started && Live(mb)) Call(mb, "LateUpdate");
             Input.Clear();
             EndOfFrame();
         }
@@ -253,7 +251,7 @@ namespace UnityEngine
             finally { loading = false; }
             foreach (var mb in Sorted().ToList())
                 if (!mb.awoken && mb.gameObject.registered) Wake(mb);
-            SceneManager.SceneLoaded(name);
+            SceneManager.SceneLoaded();
         }
 
         // ---- destroy ----
@@ -292,7 +290,7 @@ namespace UnityEngine
             {
                 Sleep(mb);
                 if (mb.awoken) Call(mb, "OnDestroy");
-                StopCoroutine(mb, null, null, true);
+                StopCoroutine(mb, null, true);
                 behaviours.Remove(mb);
                 sorted = null;
             }
@@ -309,17 +307,17 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, routine = routine };
+            var co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);
             return co;
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine co, IEnumerator routine, bool all = false)
+        internal static void StopCoroutine(MonoBehaviour owner, Coroutine co, bool all = false)
         {
             foreach (var c in coroutines)
-                if (c.owner == (object)owner && (all || (co != null && c == (object)co) || (routine != null && c.routine == routine)))
+                if (c.owner == (object)owner && (all || (co != null && c == (object)co)))
                     c.done = true;
             coroutines.RemoveAll(c => c.done);
         }

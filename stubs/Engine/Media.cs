@@ -27,9 +27,7 @@ namespace UnityEngine
             if (entryState != null) Play(entryState);
         }
 
-        public void Play(string stateName) => Play(stateName, -1);
-
-        public void Play(string stateName, int layer)
+        public void Play(string stateName)
         {
             currentState = stateName;
             if (events.TryGetValue(stateName, out var list)) Engine.AnimationPlayed(this, stateName, list);
@@ -54,10 +52,9 @@ namespace UnityEngine
         public float volume = 1f;
         public AudioClip clip;
         public bool loop;
-        public bool isPlaying { get; private set; }
 
-        public void Play() => isPlaying = clip != null;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
         public void PlayOneShot(AudioClip c) { }
         public void PlayOneShot(AudioClip c, float volumeScale) { }
     }

@@ -101,7 +101,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        internal IEnumerator routine;
         internal bool done;
         internal int resumeFrame;
         internal double resumeTime = -1;
@@ -122,11 +121,9 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine, null);
+        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine);
 
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, null, routine);
-
-        public void StopAllCoroutines() => Engine.StopCoroutine(this, null, null, true);
+        public void StopAllCoroutines() => Engine.StopCoroutine(this, null, true);
 
         public static void print(object message) => Debug.Log(message);
     }

@@ -53,9 +53,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point, normal;
-        public float distance;
-        public Collider collider;
-        public Transform transform => collider?.transform;
     }
 
     public static class Physics
@@ -103,13 +100,11 @@ namespace UnityEngine
             if (pair.a && pair.b) Engine.Send(pair.b.gameObject, name, pair.a);
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, float.PositiveInfinity);
-
         /// <summary>The nearest collider box the ray enters, with the point and the face's normal.</summary>
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = default;
-            float best = maxDistance;
+            float best = float.PositiveInfinity;
             bool found = false;
             foreach (var c in Live())
             {
@@ -144,7 +139,7 @@ namespace UnityEngine
                     float sign = Get(ray.direction, axisHit) > 0 ? -1 : 1;
                     normal = axisHit == 0 ? new Vector3(sign, 0, 0) : axisHit == 1 ? new Vector3(0, sign, 0) : new Vector3(0, 0, sign);
                 }
-                hitInfo = new RaycastHit { point = ray.origin + ray.direction * tmin, normal = normal, distance = tmin, collider = c };
+                hitInfo = new RaycastHit { point = ray.origin + ray.direction * tmin, normal = normal };
             }
             return found;
         }

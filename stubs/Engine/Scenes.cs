@@ -4,12 +4,9 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
+    public struct Scene { }
 
     public static class SceneManager
     {
@@ -17,7 +14,7 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName) => Engine.RequestScene(sceneName);
 
-        internal static void SceneLoaded(string name) => sceneLoaded?.Invoke(new Scene { name = name }, LoadSceneMode.Single);
+        internal static void SceneLoaded() => sceneLoaded?.Invoke(new Scene(), LoadSceneMode.Single);
 
         internal static void ClearHandlers() => sceneLoaded = null;
     }

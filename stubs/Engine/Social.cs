@@ -8,7 +8,6 @@ namespace UnityEngine.SocialPlatforms
     public interface ILocalUser
     {
         string id { get; }
-        string userName { get; }
         bool authenticated { get; }
     }
 
@@ -25,7 +24,6 @@ namespace UnityEngine
         class NoUser : ILocalUser
         {
             public string id => "0";
-            public string userName => string.Empty;
             public bool authenticated => false;
         }
 

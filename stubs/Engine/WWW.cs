@@ -6,18 +6,15 @@ using System.Net.Http;
 
 namespace UnityEngine
 {
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
-        public string url { get; }
         public string text { get; } = string.Empty;
         public string error { get; }
-        public bool isDone => true;
 
         public WWW(string url)
         {
-            this.url = url;
             try
             {
                 using (var response = client.GetAsync(url).GetAwaiter().GetResult())
@@ -33,7 +30,5 @@ namespace UnityEngine
         }
 
         public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
-
-        public void Dispose() { }
     }
 }

@@ -52,28 +52,18 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
 
-        public bool loaded { get; private set; }
-        public bool shown { get; private set; }
-        public bool destroyed { get; private set; }
-
         public BannerView(string adUnitId, AdSize adSize, int x, int y) { }
 
         // Loads at once and reports it; a loaded banner is on screen, as the real one is.
         public void LoadAd(AdRequest request)
         {
-            loaded = shown = true;
-            destroyed = false;
             AdsLog.Print("banner loaded");
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
 
-        public void Show() => shown = true;
+        public void Show() { }
 
-        public void Destroy()
-        {
-            destroyed = true;
-            loaded = shown = false;
-        }
+        public void Destroy() { }
     }
 
     public class RewardedAd

@@ -81,7 +81,6 @@ namespace GooglePlayGames
         {
             public bool authenticated { get; set; }
             public string id => authenticated ? LocalUserId : "0";
-            public string userName => authenticated ? LocalUserId : string.Empty;
         }
 
         class PendingSignIn : MonoBehaviour

@@ -82,10 +82,7 @@ namespace UnityEngine.UI
 
     public class Canvas : Behaviour { }
 
-    public class Shadow : Behaviour
-    {
-        public Color effectColor = Color.black;
-    }
+    public class Shadow : Behaviour { }
 
     public class GraphicRaycaster : Behaviour { }
 
@@ -110,6 +107,6 @@ namespace UnityEngine
 {
     public class RectOffset
     {
-        public int left, right, top, bottom;
+        public int top;
     }
 }
