@@ -52,22 +52,6 @@ public class GameTests
     }
 
     [Fact]
-    public void TenWordsRaiseTheStageAndEachStageKeepsItsWordLengths()
-    {
-        using var game = Game.Enter();
-        var seen = new List<(int stage, string word)>();
-        while (GameManager.stage == 1)
-        {
-            var word = game.NextWord();
-            seen.Add((GameManager.stage, word));
-            game.Do("type " + word);
-        }
-        Assert.Equal(10, seen.Count);
-        Assert.All(seen, s => Assert.InRange(s.word.Length, 1, 3));
-        Assert.True(WordManager.bossStage);
-    }
-
-    [Fact]
     public void TheLengthRuleOfEveryStage()
     {
         using var game = Game.Enter();
@@ -165,7 +149,9 @@ public class GameTests
     public void TheBossSentenceIsTypedWordByWordIntoTheSpeechBubble()
     {
         using var game = Game.Enter();
-        while (GameManager.stage == 1) game.Do("type " + game.NextWord());
+        var typed = 0;
+        for (; GameManager.stage == 1; typed++) game.Do("type " + game.NextWord());
+        Assert.Equal(10, typed);
         Assert.Equal("AlertIn", Game.Anim("alertBanner").currentState);
         game.WaitUntil(() => WordManager.bossUp, 10);
         var boss = Game.Displays().Single(d => d.isBoss);

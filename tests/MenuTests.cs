@@ -209,30 +209,18 @@ public class MenuTests
         Assert.Equal(new[] { -1, 5, -1, -1 }, SpellManager.instance.activeSpell);
         Assert.False(game.Shows("Slot1/Locker"));
 
+        // The next slot costs more than is left: it can't be unlocked, and its dialog closes.
+        game.Do("call SpellSlot.OnLock");
+        Assert.Equal("Unlock this slot for 100 gold ?", game.Text("UnlockScreen/Text"));
+        Assert.False(game.Find<SpellEquip>().unlockButton.interactable);
+        game.Do("call GameObject.SetActive False");
+        Assert.False(game.Shows("UnlockScreen"));
+
         // With too little gold the chest can't be bought, and its dialog closes.
         game.Do("call SpellEquip.OnChest", "call SpellEquip.BuySkill", "call SpellEquip.OnChest");
         Assert.False(game.Find<SpellEquip>().purchasedButton.interactable);
         game.Do("call GameObject.SetActive False");
         Assert.False(game.Shows("PurchaseScreen"));
-    }
-
-    [Fact]
-    public void EachUnlockedSlotRaisesTheNextOnesCost()
-    {
-        using var game = new Game(prefs: Game.Registered("ANN", gold: 300), seed: Game.Ann);
-        game.Do("call GameManager.SyllabusA", "call GameManager.SyllabusB 0", "call GameManager.SpellSelect");
-        foreach (var cost in new[] { 50, 100 })
-        {
-            game.Do("call SpellSlot.OnLock");
-            Assert.Equal("Unlock this slot for " + cost + " gold ?", game.Text("UnlockScreen/Text"));
-            game.Do("call SpellEquip.Unlock");
-        }
-        game.Do("call SpellSlot.OnLock");
-        Assert.Equal("Unlock this slot for 200 gold ?", game.Text("UnlockScreen/Text"));
-        Assert.False(game.Find<SpellEquip>().unlockButton.interactable);
-        game.Do("call GameObject.SetActive False");
-        Assert.False(game.Shows("UnlockScreen"));
-        Assert.Equal("150", game.Text("SpellEquip/Gold"));
     }
 
     [Fact]

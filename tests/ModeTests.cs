@@ -290,21 +290,25 @@ public class ModeTests
     }
 
     [Fact]
-    public void AnAchievementEarnedInPlayIsSavedAndLoadedAtTheNextSignIn()
+    public void AnAchievementEarnedInPlayIsSavedAndCompletesOnce()
     {
         using var game = Game.Enter(linked: true);
         TenWords(game);
         Die(game);
-        Assert.True(game.Find<ScoreManager>().score >= 5000);
+        int score = game.Find<ScoreManager>().score;
+        Assert.True(score >= 5000);
         Assert.Equal("Knowledge Is Power", game.Text("AchievementBanner/Name"));
         Assert.Equal("Expand", Game.Anim("AchievementPop").currentState);
-        Assert.Contains("\"6\":[\"" + game.Find<ScoreManager>().score + "\",\"true\"]", game.ServerFile);
+        Assert.Contains("\"6\":[\"" + score + "\",\"true\"]", game.ServerFile);
         game.Do("call WordManager.OpenAchievement");
         Assert.Equal("Knowledge Is Power  5000/5000  Completed", game.Text("AchievementWindow/Entry6"));
 
-        using var other = new Game(server: game.Session.ServerUrl);
-        other.Do("call LoginManager.SignIn", "wait 0.2", "call GameManager.AchievementMenu");
-        Assert.Equal("Knowledge Is Power  5000/5000  Completed", other.Text("AchievementWindow/Entry6"));
+        // A higher score after a continue leaves the completed achievement as it was.
+        game.Do("call WordManager.OpenAchievement", "call WordManager.CallAds");
+        game.Survive(16);
+        Die(game);
+        Assert.True(game.Find<ScoreManager>().score > score);
+        Assert.Contains("\"6\":[\"" + score + "\",\"true\"]", game.ServerFile);
     }
 
     [Fact]

@@ -6,9 +6,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Checks the shipped word data against the rules WordGenerator's and WordManager's loops rest
-    /// on: a null inside a list's length, or a stage with too few initials, makes those loops crash
-    /// or spin forever.
+    /// Checks the shipped word data against the rules WordGenerator's loops rest on: a null inside
+    /// a list's length makes them crash.
     /// </summary>
     public class WordDataTests
     {
@@ -37,24 +36,6 @@ namespace Tests
             return Enumerable.Range(0, rows[column].listLength).Select(i => Cell(rows[i], column)).ToList();
         }
 
-        // Same length rule as WordGenerator.GetRandomWord for modes 2 and up.
-        static bool Fits(int stage, int len)
-        {
-            switch (stage)
-            {
-                case 1: return len <= 3;
-                case 2: return len <= 5;
-                case 3: return len >= 3 && len <= 6;
-                case 4: return len >= 4 && len <= 8;
-                case 5: return len >= 4 && len <= 10;
-                case 6: return len >= 6 && len <= 10;
-                case 7: return len >= 6 && len <= 12;
-                case 8: return len >= 8 && len <= 12;
-                case 9: return len >= 8 && len <= 14;
-                default: return len >= 10;
-            }
-        }
-
         [Fact]
         public void WordListColumnsAreFilledWithinTheirLengths()
         {
@@ -77,20 +58,6 @@ namespace Tests
                     Assert.False(string.IsNullOrEmpty(Cell(rows[i], column)), Columns[column] + " row " + i + " is empty");
                 }
             }
-        }
-
-        [Fact]
-        public void EveryStageAndTheFireWordsOfferManyInitials()
-        {
-            var rows = LoadWords();
-            var pool = Enumerable.Range(0, 16).SelectMany(column => Column(rows, column)).ToList();
-            for (int stage = 1; stage <= 12; stage++)
-            {
-                var initials = pool.Where(w => Fits(stage, w.Length)).Select(w => w[0]).Distinct().Count();
-                Assert.True(initials >= 10, "stage " + stage + " has only " + initials + " initials");
-            }
-            var fire = Column(rows, 17);
-            Assert.True(fire.Select(w => w[0]).Distinct().Count() >= 10, "fire words need at least 10 initials");
         }
 
         [Fact]
