@@ -3,7 +3,7 @@ using UnityEngine;
 public class SideSpawner : MonoBehaviour
 {
 	public WordManager wordManager;
-	private bool enemyInBound;
+	private Collider enemyInBound;
 
     public bool Spawn()
     {
@@ -31,7 +31,7 @@ public class SideSpawner : MonoBehaviour
     {
         if(other.CompareTag("Enemy"))
 		{
-			enemyInBound = true;
+			enemyInBound = other;
 		}
     }
 
@@ -39,7 +39,7 @@ public class SideSpawner : MonoBehaviour
 	{
         if(other.CompareTag("Enemy"))
 		{
-			enemyInBound = false;
+			enemyInBound = null;
 		}
 	}
 }

@@ -146,6 +146,27 @@ public class GameTests
     }
 
     [Fact]
+    public void ASideSpawnerWhoseEnemyARestartRemovedSpawnsAgain()
+    {
+        using var game = Game.Enter(stage: 6);
+        var sides = game.Find<SideSpawnerMain>();
+        bool Near(WordDisplay d, SideSpawner s) => !d.isDead && Vector3.Distance(d.transform.position, s.transform.position) < 6;
+        SideSpawner side = null;
+        for (int i = 0; i < 240 && side == null; i++)
+        {
+            game.Survive(0.5f, spare: d => Near(d, sides.left) || Near(d, sides.right));
+            side = new[] { sides.left, sides.right }.FirstOrDefault(s => Game.Displays().Any(d => Near(d, s)));
+        }
+        Assert.NotNull(side);
+
+        game.Do("call WordManager.PauseGame", "call WordManager.Restart");
+        var known = new HashSet<WordDisplay>(Game.Displays());
+        var again = 0;
+        game.Survive(240, () => again += Game.Displays().Where(known.Add).Count(d => Near(d, side)));
+        Assert.True(again > 0);
+    }
+
+    [Fact]
     public void TheBossSentenceIsTypedWordByWordIntoTheSpeechBubble()
     {
         using var game = Game.Enter();

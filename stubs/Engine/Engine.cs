@@ -181,9 +181,11 @@ namespace UnityEngine
         // ---- frames ----
 
         /// <summary>Runs one frame of 1/60 s: Start, FixedUpdate, triggers, Update, coroutines,
-        /// animation events, then the end of frame (Destroy and scene loading).</summary>
+        /// animation events, then the end of frame (Destroy and scene loading). What the host's
+        /// commands destroyed since the last frame goes first, as at the end of Unity's frame.</summary>
         public static void Frame()
         {
+            DestroyDue();
             Time.Advance(FrameTime);
             RunStarts();
             while (fixedTime + FixedStep <= Time.timeAsDouble + 1e-9)
@@ -222,17 +224,22 @@ namespace UnityEngine
 
         static void EndOfFrame()
         {
-            var due = destroyQueue.Where(d => d.due <= Time.timeAsDouble + 1e-9).ToList();
-            foreach (var d in due)
-            {
-                destroyQueue.Remove(d);
-                DestroyNow(d.obj);
-            }
+            DestroyDue();
             if (pendingScene != null)
             {
                 var name = pendingScene;
                 pendingScene = null;
                 DoLoadScene(name);
+            }
+        }
+
+        static void DestroyDue()
+        {
+            var due = destroyQueue.Where(d => d.due <= Time.timeAsDouble + 1e-9).ToList();
+            foreach (var d in due)
+            {
+                destroyQueue.Remove(d);
+                DestroyNow(d.obj);
             }
         }
 
