@@ -15,6 +15,7 @@ public class SoundManager : MonoBehaviour
     public AudioSource[] starSource;
     private float startTime;
     private int num = 0;
+    private bool fading = false;
 
     private WaitForSeconds wait02 = new WaitForSeconds(0.2f);
 
@@ -50,6 +51,8 @@ public class SoundManager : MonoBehaviour
 
     void Update()
     {
+        // Left alone while the summary fades the music out, until Restart.
+        if(fading) return;
         // startTime is when the most recent sound ends; until then music drops to 1/1.3 of its
         // volume so the effect stands out.
         if(GameManager.inGame && (Time.time <= startTime))
@@ -91,6 +94,7 @@ public class SoundManager : MonoBehaviour
     public void SummarySound()
     {
         source.PlayOneShot(resultClip, 0.5f);
+        fading = true;
         StartCoroutine(FadeOut(bgmSource, 0.8f));
         startTime = Time.time + resultClip.length;
     }
@@ -237,7 +241,7 @@ public class SoundManager : MonoBehaviour
 
         // Volume falls at startVolume/FadeTime per second and stops just under 0.1, so music stays
         // faintly audible and Restart puts it back.
-        while (audioSource.volume > 0.1f)
+        while (fading && audioSource.volume > 0.1f)
         {
             audioSource.volume -= startVolume * Time.deltaTime / FadeTime;
 
@@ -247,6 +251,7 @@ public class SoundManager : MonoBehaviour
 
     public void Restart()
     {
+        fading = false;
         bgmSource.volume = GameManager.bgmVolume;
     }
 }

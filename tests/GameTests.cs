@@ -128,6 +128,11 @@ public class GameTests
         Assert.Equal("Incredible !", game.Text("Summary/Praise"));
         Assert.Equal(1, score.starImage.Count(i => i.enabled));
         Assert.Equal("New high score!", game.Text("Summary/HighScore/Text"));
+        // The summary's clip plays its sound, and the music fades out under it.
+        var trigger = game.Find<SoundTrigger>();
+        (trigger.played, trigger.canPlay) = (false, true);
+        game.Do("wait 1");
+        Assert.True(game.Find<SoundManager>().bgmSource.volume <= 0.1f);
         Assert.Equal(score.score, GameManager.GetBasicScore());
         Assert.Contains("\"ANN\":{\"Premium\":false,\"Score\":" + score.score, game.ServerFile);
         Assert.Equal(GameManager.GetGold(), PlayerPrefs.GetInt("playerGold"));
