@@ -164,8 +164,8 @@ public class AdMobAds : MonoBehaviour
     // 광고 지우기.
     public void RemoveBanner()
     {
-        // A banner that never finished loading is not destroyed here.
-        if (bannerView != null && bannerLoaded)
+        // A banner still loading is destroyed too, so it never shows.
+        if (bannerView != null)
         {
             this.bannerView.Destroy();
             shown = false;
@@ -183,8 +183,8 @@ public class AdMobAds : MonoBehaviour
     {
         Debug.Log("AdMob: HandleRewardedAdFailedToLoad event received with message: " + args.Message);
 
-        // Also fires for the reload started after each close, so the last caller's fail callback
-        // can run after its ad already closed.
+        // Also fires for the reload started after each close; the closed ad's caller is forgotten
+        // by then.
         if(myRewardFailCallBack != null)
             myRewardFailCallBack();
     }
@@ -222,6 +222,7 @@ public class AdMobAds : MonoBehaviour
         }
 
         myIsRewardAdsSucess = false;
+        myRewardFailCallBack = null;
         // A new rewarded ad is loaded after every close so the next ShowVideoAds can find one
         // ready.
         SetUpAdsRewardAds(rewardID); 

@@ -43,6 +43,8 @@ public class Dragon : MonoBehaviour
         yield return wait035;
         speed = -10;
 
+        // A dragon that came within 95 units first already shoots from Update.
+        if (stopped) yield break;
         stopped = true;
 
         StartCoroutine(Fireball());

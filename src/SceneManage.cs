@@ -38,10 +38,13 @@ public class SceneManage : MonoBehaviour
 	//Load the scene with fading loading screen
 	public IEnumerator LoadScene(string scene)
 	{
-        yield return loadingTransition.StartLoading();
-        yield return loadingTransition.FakeLoad(0f, 0.4f, 1f);
-        yield return wait05;
-        yield return loadingTransition.FakeLoad(0.4f, 0.8f, 1.2f);
+        if(loadingTransition != null)
+        {
+            yield return loadingTransition.StartLoading();
+            yield return loadingTransition.FakeLoad(0f, 0.4f, 1f);
+            yield return wait05;
+            yield return loadingTransition.FakeLoad(0.4f, 0.8f, 1.2f);
+        }
         // The bar stops at 0.8 here; ScreenLoaded fills the last 0.8 to 1 once the new scene has
         // loaded.
         SceneManager.LoadScene(scene);

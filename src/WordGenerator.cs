@@ -33,8 +33,7 @@ public class WordGenerator : MonoBehaviour
             switch (num)
             {
                 case 0:
-                    // A null entry repeats the loop; in modes 2 and up a null word would reach the
-                    // Length checks below.
+                    // A null entry repeats the loop, and skips the length checks below.
                     word = myWordList[index].spelling1;
                     break;
                 case 1:
@@ -95,7 +94,7 @@ public class WordGenerator : MonoBehaviour
             else
                 isWordOk = false;
 
-            if (GameManager.mode >= 2)
+            if (GameManager.mode >= 2 && word != null)
             {
                 bool lenghOk = false;
                 // Stage sets the allowed length, such as 4 to 8 letters at stage 4; the loop
