@@ -67,10 +67,9 @@ public class Border : MonoBehaviour {
             blueShield.Play();
         }
         invulnerable = true;
-        // Each pass waits 0.1 s but subtracts only one frame's deltaTime; at 60 fps 0.5 lasts
-        // about 30 passes, roughly 3 seconds.
+        // Each pass waits 0.1 s, so 0.5 lasts five passes.
         while (duration > 0) {
-            duration -= Time.deltaTime;
+            duration -= 0.1f;
             player.enabled = !player.enabled;
             yield return wait01;
         }

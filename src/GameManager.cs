@@ -355,6 +355,7 @@ public class GameManager : MonoBehaviour{
         PremiumMenu.gameObject.SetActive(false);
         Credit.gameObject.SetActive(false);
         messagePanel.gameObject.SetActive(false);
+        msgPanelUp = false;
     }
 
     public void Next(){

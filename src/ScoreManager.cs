@@ -7,7 +7,7 @@ public class ScoreManager : MonoBehaviour
 	public static float comboMultiplier = 1f;
     public int health;
     public int score;
-    private int newScore;
+    public int newScore;
 
     public static int[] sylScore = new int[3];
 
@@ -142,7 +142,7 @@ public class ScoreManager : MonoBehaviour
         for(float timer = 0; timer < 0.5f; timer += Time.deltaTime)
         {
             float progress = timer / 0.5f;
-            score = (int)Mathf.Lerp(start, newScore, progress);
+            score = (int)Mathf.Lerp(start, NewScore, progress);
             Refresh();
             yield return null;
         }
@@ -327,13 +327,13 @@ public class ScoreManager : MonoBehaviour
         {
             // Stars: under 20000 gives 1, then 2, 3 and 4 from 20000, 40000 and 65000, and 5 from
             // 100000. Mode 3 always gets 5.
-            if(score >= 20000)
+            if(newScore >= 20000)
             {
-                if(score >= 40000)
+                if(newScore >= 40000)
                 {
-                    if(score >= 65000)
+                    if(newScore >= 65000)
                     {
-                        if(score >= 100000)
+                        if(newScore >= 100000)
                             star = 5;
                         else
                             star = 4;

@@ -375,6 +375,8 @@ public class WordManager : MonoBehaviour
 
     IEnumerator DelayDragon(string str, Vector3 pos, int i)
     {
+        // The door claimed by GetPos, before another spawn moves currentDoor.
+        var door = currentDoor;
         spawner.PlayDragon();
         yield return wait08;
 
@@ -386,9 +388,7 @@ public class WordManager : MonoBehaviour
         {
             word.BombAway();
         }
-        // currentDoor is read after the delay, so another spawn within these 0.8 seconds would
-        // have moved it to a different door.
-        currentDoor.enemyRef = word.GetWordDisplay();
+        door.enemyRef = word.GetWordDisplay();
     }
 
     public void AddElite()
@@ -538,8 +538,8 @@ public class WordManager : MonoBehaviour
                 keyboard.SetNextKey(activeWord.GetNextLetter());
                 wordCount += 1;
                 CheckCounter();
-                // correctCount counts every correct keystroke in the run, and Over turns it into
-                // totalCount for the combo achievement.
+                // correctCount counts every correct keystroke in the run, and Over reports those
+                // since the previous game over for the combo achievement.
                 correctCount += 1;
                 // The combo label is hidden by alpha 0 after a reset and shown again on the first
                 // correct letter.
@@ -1427,9 +1427,10 @@ public class WordManager : MonoBehaviour
         {
             overScreen[0].gameObject.SetActive(over);
         }
-        // totalCount is 0 after Restart, so the first game over reports correctCount. After a
-        // Continue it reports correct keystrokes since the previous game over.
-        totalCount = correctCount - totalCount;
+        // totalCount holds correctCount at the previous game over (0 after Restart), so each game
+        // over reports the correct keystrokes since then.
+        int newCount = correctCount - totalCount;
+        totalCount = correctCount;
         if (!GameManager.GetSpelling())
         {
             if (!AdMobAds.bannerLoaded)
@@ -1437,8 +1438,8 @@ public class WordManager : MonoBehaviour
                 AdMobAds.instance.LoadAds();
             }
         }
-        controller.UpdateAchievements("Knowledge Is Power", scoreManager.score, this);
-        controller.UpdateAchievements("Combo Wombo", totalCount, this);
+        controller.UpdateAchievements("Knowledge Is Power", scoreManager.newScore, this);
+        controller.UpdateAchievements("Combo Wombo", newCount, this);
         if (GameManager.mode == 3)
         {
             if (!Tutorial.fairyUnlocked)
