@@ -10,14 +10,14 @@ public class Boss : MonoBehaviour {
     private WordManager wordManager;
     private AudioSource audioSource;
     public bool isDead;
-    private WaitForSeconds waitX;
+    private WaitForSeconds walkWait;
     
     void Start() {
         wordManager = GameObject.FindGameObjectWithTag("WordManager").GetComponent<WordManager>();
         animator = GetComponentInChildren<Animator>();
         animator.speed = animationSpeed;
         // Built once, so changing walkDuration after Start does not change the step interval.
-        waitX = new WaitForSeconds(walkDuration);
+        walkWait = new WaitForSeconds(walkDuration);
         audioSource = GetComponent<AudioSource>();
         // Marks the display as a boss so Archer and WordDisplay take their boss paths.
         GetComponent<WordDisplay>().isBoss = true;
@@ -35,7 +35,7 @@ public class Boss : MonoBehaviour {
         while (loop && !isDead) {
             CameraShake.shakeDuration = 0.2f;
             if (audioSource != null) audioSource.Play();
-            yield return waitX;
+            yield return walkWait;
         }
     }
 }

@@ -70,11 +70,11 @@ public class BossWord {
     /// throws IndexOutOfRangeException.
     /// </summary>
     public string GetAllInitial() {
-        string println = string.Empty;
+        string initials = string.Empty;
         for (int i = 0; i < word.Length; i++) {
-            println += word[i][0];
+            initials += word[i][0];
         }
-        return println;
+        return initials;
     }
 
     public string GetCastAnimation() {

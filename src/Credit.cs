@@ -12,7 +12,7 @@ public class Credit : MonoBehaviour
 
     void Awake()
     {
-        // Stored but not used by the shown code.
+        // Stored but not used.
         initialScrollRectContentPosition = ScrollRectContent.anchoredPosition;
     }
 

@@ -19,7 +19,7 @@ public class Dragon : MonoBehaviour
     WaitForSeconds wait2 = new WaitForSeconds(2);
     WaitForSeconds wait3 = new WaitForSeconds(3);
     WaitForSeconds wait4 = new WaitForSeconds(4);
-    WaitForSeconds wait035 = new WaitForSeconds(3.5f);
+    WaitForSeconds wait3_5 = new WaitForSeconds(3.5f);
 
     // Use this for initialization
     void Start()
@@ -40,7 +40,7 @@ public class Dragon : MonoBehaviour
     /// </summary>
     IEnumerator DragonMove()
     {
-        yield return wait035;
+        yield return wait3_5;
         speed = -10;
 
         // A dragon that came within 95 units first already shoots from Update.

@@ -67,7 +67,7 @@ public class Drone : MonoBehaviour
     }
 
     /// <summary>
-    /// Not started by the shown code.
+    /// Nothing starts it.
     /// </summary>
     IEnumerator Move()
     {

@@ -24,7 +24,7 @@ public class FloorManager : MonoBehaviour
     public GameObject[] mountPrefab;
     public GameObject[] mountPrefab2;
 
-    Vector3 testRot;
+    Vector3 floorRot;
 
     public List<GameObject> fores1;
     public List<GameObject> mount1;
@@ -35,7 +35,7 @@ public class FloorManager : MonoBehaviour
     public List<GameObject> floor2;
 
     /// <summary>
-    /// Not used by the shown code.
+    /// Not used.
     /// </summary>
     float spawnZ = 56f;
     float spawnZ2 = 50f;
@@ -47,7 +47,7 @@ public class FloorManager : MonoBehaviour
     Vector3 pos2 = new Vector3(-20, 0, -56);
     Vector3 pos3 = new Vector3(40.7f, 0, -50);
 
-    Vector3 pos4 = new Vector3(40, 0, -50);
+    Vector3 nextFloorPos = new Vector3(40, 0, -50);
 
     // Use this for initialization
     void Start()
@@ -67,11 +67,11 @@ public class FloorManager : MonoBehaviour
             int rand = Random.Range(0, floorPrefab.Length);
             int rand2 = Random.Range(0, floorPrefab2.Length);
 
-            GameObject floor = Instantiate(floorPrefab[rand], pos4, Quaternion.Euler(testRot));
-            GameObject floor2 = Instantiate(floorPrefab2[rand2], pos4, Quaternion.Euler(testRot));
+            GameObject floor = Instantiate(floorPrefab[rand], nextFloorPos, Quaternion.Euler(floorRot));
+            GameObject floor2 = Instantiate(floorPrefab2[rand2], nextFloorPos, Quaternion.Euler(floorRot));
             // Both pieces share one position, then the next pair is placed 50 units farther along
             // z.
-            pos4 = pos4 + Vector3.forward * spawnZ2;
+            nextFloorPos = nextFloorPos + Vector3.forward * spawnZ2;
 
             floorCount += 2;
 
@@ -90,7 +90,7 @@ public class FloorManager : MonoBehaviour
 
     public void AddWall()
     {
-        GameObject wall = Instantiate(wallPrefab, pos4, Quaternion.identity);
+        GameObject wall = Instantiate(wallPrefab, nextFloorPos, Quaternion.identity);
         Destroy(wall, 10);
     }
 
@@ -130,16 +130,16 @@ public class FloorManager : MonoBehaviour
 
         if (currentFloor == 0)
         {
-            // Comparing references means switching happens only once per change, so pos4 is
+            // Comparing references means switching happens only once per change, so nextFloorPos is
             // shifted only once.
             if (floorPrefab != mountPrefab)
             {
                 floorPrefab = mountPrefab;
                 floorPrefab2 = mountPrefab2;
-                testRot = new Vector3(-90, 0, 0);
+                floorRot = new Vector3(-90, 0, 0);
                 // A mountain set moves 50 units forward and a forest set 50 back, to offset the
                 // different piece lengths.
-                pos4 = pos4 + Vector3.forward * spawnZ2;
+                nextFloorPos = nextFloorPos + Vector3.forward * spawnZ2;
             }
         }
         else if (currentFloor == 1)
@@ -148,8 +148,8 @@ public class FloorManager : MonoBehaviour
             {
                 floorPrefab = testPrefab;
                 floorPrefab2 = testPrefab2;
-                testRot = new Vector3(-90, 0, 0);
-                pos4 = pos4 - Vector3.forward * spawnZ2;
+                floorRot = new Vector3(-90, 0, 0);
+                nextFloorPos = nextFloorPos - Vector3.forward * spawnZ2;
             }
         }
     }
@@ -180,10 +180,10 @@ public class FloorManager : MonoBehaviour
         floorCount = 0;
         SetFloor();
         SetLight();
-        // Resets rotation and position after SetFloor, which cancels the pos4 shift made during
+        // Resets rotation and position after SetFloor, which cancels the nextFloorPos shift made during
         // the restart.
-        testRot = new Vector3(-90, 0, 0);
-        pos4 = new Vector3(40, 0, -50);
+        floorRot = new Vector3(-90, 0, 0);
+        nextFloorPos = new Vector3(40, 0, -50);
     }
 
     public GameObject GetPooledObject(int j)
@@ -212,8 +212,8 @@ public class FloorManager : MonoBehaviour
 
     public void InitFloor(GameObject floor)
     {
-        floor.transform.position = pos4;
-        floor.transform.rotation = Quaternion.Euler(testRot);
+        floor.transform.position = nextFloorPos;
+        floor.transform.rotation = Quaternion.Euler(floorRot);
         floor.SetActive(true);
     }
 

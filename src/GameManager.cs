@@ -520,8 +520,8 @@ public class GameManager : MonoBehaviour{
     public void LoadScore(){
         if(Convert.ToInt32(scoreList[0].data[0]) > 0){
             for(int i = 1; i < scoreList.Count; i++){
-                int scoreMode = Convert.ToInt32(scoreList[i].data[0]);
-                otherHighscore[scoreMode / 9, scoreMode % 9] = Convert.ToInt32(scoreList[i].data[1]);
+                int scoreId = Convert.ToInt32(scoreList[i].data[0]);
+                otherHighscore[scoreId / 9, scoreId % 9] = Convert.ToInt32(scoreList[i].data[1]);
             }
         }
     }
@@ -548,8 +548,8 @@ public class GameManager : MonoBehaviour{
         }
     }
 
-    public void SyllabusB(int difficulties){
-        grade = difficulties;
+    public void SyllabusB(int difficulty){
+        grade = difficulty;
 
         insText.text = "Master the basics with words from " + (3+grade*3) + " letters to " + (5+grade*3) + " letters!";
         syllabusUI.SetDisplay();

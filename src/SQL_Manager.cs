@@ -32,7 +32,7 @@ public class SQLManager : MonoBehaviour
     const string setLeaderboardURL = "SendLeaderboard.php?";
     const string addAccountURL = "AddAccount.php?";
 
-    const string splitter1 = "||", splitter2 = "``";
+    const string rowSeparator = "||", fieldSeparator = "``";
 
     string dataFromServer;
     string[] timeData;
@@ -234,11 +234,11 @@ public class SQLManager : MonoBehaviour
             dataFromServer = get.text;
         }
 
-        splitArray = dataFromServer.Split(new string[]{splitter1}, StringSplitOptions.RemoveEmptyEntries);
+        splitArray = dataFromServer.Split(new string[]{rowSeparator}, StringSplitOptions.RemoveEmptyEntries);
         LeaderboardManager.instance.leaderboardArrayList.Clear();
         for (int i = 0; i < splitArray.Length; i++)
         {
-            splitData = splitArray[i].Split(new string[]{splitter2}, StringSplitOptions.None);
+            splitData = splitArray[i].Split(new string[]{fieldSeparator}, StringSplitOptions.None);
             LeaderboardManager.instance.leaderboardArrayList.Add(new LeaderboardManager.DataArray());
             LeaderboardManager.instance.leaderboardArrayList[i].data = new List<string>();
             for (int j = 0; j < splitData.Length; j++)
@@ -273,12 +273,12 @@ public class SQLManager : MonoBehaviour
             msgShowing = true;
         }
 
-        splitArray = dataFromServer.Split(new string[]{splitter1}, StringSplitOptions.RemoveEmptyEntries);
+        splitArray = dataFromServer.Split(new string[]{rowSeparator}, StringSplitOptions.RemoveEmptyEntries);
         NameChecker.instance.playerDataList.Clear();
         Debug.Log("hihi " + dataFromServer);
         for (int i = 0; i < splitArray.Length; i++)
         {
-            splitData = splitArray[i].Split(new string[] {splitter2}, StringSplitOptions.None);
+            splitData = splitArray[i].Split(new string[] {fieldSeparator}, StringSplitOptions.None);
             NameChecker.instance.playerDataList.Add(new LeaderboardManager.DataArray());
             NameChecker.instance.playerDataList[i].data = new List<string>();
             for (int j = 0; j < splitData.Length; j++)
@@ -304,11 +304,11 @@ public class SQLManager : MonoBehaviour
             dataFromServer = get.text;
         }
 
-        splitArray = dataFromServer.Split(new string[]{splitter1}, StringSplitOptions.RemoveEmptyEntries);
+        splitArray = dataFromServer.Split(new string[]{rowSeparator}, StringSplitOptions.RemoveEmptyEntries);
         NameChecker.instance.nameList.Clear();
         for (int i = 0; i < splitArray.Length; i++)
         {
-            splitData = splitArray[i].Split(new string[]{splitter2}, StringSplitOptions.None);
+            splitData = splitArray[i].Split(new string[]{fieldSeparator}, StringSplitOptions.None);
             NameChecker.instance.nameList.Add(new LeaderboardManager.DataArray());
             NameChecker.instance.nameList[i].data = new List<string>();
             for (int j = 0; j < splitData.Length; j++)
@@ -335,11 +335,11 @@ public class SQLManager : MonoBehaviour
             dataFromServer = get.text;
         }
 
-        splitArray = dataFromServer.Split(new string[]{splitter1}, StringSplitOptions.RemoveEmptyEntries);
+        splitArray = dataFromServer.Split(new string[]{rowSeparator}, StringSplitOptions.RemoveEmptyEntries);
         NameChecker.instance.achievementList.Clear();
         for (int i = 0; i < splitArray.Length; i++)
         {
-            splitData = splitArray[i].Split(new string[]{splitter2}, StringSplitOptions.None);
+            splitData = splitArray[i].Split(new string[]{fieldSeparator}, StringSplitOptions.None);
             NameChecker.instance.achievementList.Add(new LeaderboardManager.DataArray());
             NameChecker.instance.achievementList[i].data = new List<string>();
             for (int j = 0; j < splitData.Length; j++)
@@ -374,11 +374,11 @@ public class SQLManager : MonoBehaviour
             msgShowing = true;
         }
 
-        splitArray = dataFromServer.Split(new string[]{splitter1}, StringSplitOptions.RemoveEmptyEntries);
+        splitArray = dataFromServer.Split(new string[]{rowSeparator}, StringSplitOptions.RemoveEmptyEntries);
         NameChecker.instance.linkedName.Clear();
         for (int i = 0; i < splitArray.Length; i++)
         {
-            splitData = splitArray[i].Split(new string[]{splitter2}, StringSplitOptions.None);
+            splitData = splitArray[i].Split(new string[]{fieldSeparator}, StringSplitOptions.None);
             NameChecker.instance.linkedName.Add(new LeaderboardManager.DataArray());
             NameChecker.instance.linkedName[i].data = new List<string>();
             for (int j = 0; j < splitData.Length; j++)
@@ -406,11 +406,11 @@ public class SQLManager : MonoBehaviour
             dataFromServer = get.text;
         }
 
-        splitArray = dataFromServer.Split(new string[]{splitter1}, StringSplitOptions.RemoveEmptyEntries);
+        splitArray = dataFromServer.Split(new string[]{rowSeparator}, StringSplitOptions.RemoveEmptyEntries);
         GameManager.instance.scoreList.Clear();
         for (int i = 0; i < splitArray.Length; i++)
         {
-            splitData = splitArray[i].Split(new string[]{splitter2}, StringSplitOptions.None);
+            splitData = splitArray[i].Split(new string[]{fieldSeparator}, StringSplitOptions.None);
             GameManager.instance.scoreList.Add(new LeaderboardManager.DataArray());
             GameManager.instance.scoreList[i].data = new List<string>();
             for (int j = 0; j < splitData.Length; j++)
@@ -558,8 +558,7 @@ public class test : MonoBehaviour
 
     public void Speak()
     {
-        string inputStr = inputText.text;
-        tts.Speak(inputStr);
+        tts.Speak(inputText.text);
     }
 
 }

@@ -34,12 +34,12 @@ public class ScoreManager : MonoBehaviour
     public SoundManager soundManager;
     public ParticleSystem gainHealthParticle;
     public ParticleSystem gainHealthParticle2;
-    string[] str = new string[5]{"Incredible !", "Amazing !", "Fantastic !", "Spectacular !", "Extraordinary !"};
+    string[] starMessages = new string[5]{"Incredible !", "Amazing !", "Fantastic !", "Spectacular !", "Extraordinary !"};
 
     private Coroutine adding;
     private WaitForSeconds wait05 = new WaitForSeconds(0.5f);
     private WaitForSeconds wait1 = new WaitForSeconds(1f);
-    private WaitForSeconds wait025 = new WaitForSeconds(2.5f);
+    private WaitForSeconds wait2_5 = new WaitForSeconds(2.5f);
     private Color black = new Color(0f, 0f, 0f);
 
     public int prevStage = 1;
@@ -82,12 +82,12 @@ public class ScoreManager : MonoBehaviour
         // all three.
         for(int i = 0; i < health; i++)
         {
-            StartCoroutine(FadeIn(hearts[i], false));
+            StartCoroutine(Fade(hearts[i], false));
         }
 
         for(int i = 2; i >= health; i--)
         {
-            StartCoroutine(FadeIn(hearts[i], true));
+            StartCoroutine(Fade(hearts[i], true));
         }
 
         for(int i = 0; i < 4; i++)
@@ -134,19 +134,19 @@ public class ScoreManager : MonoBehaviour
     {
         // Take the target total now; later calls may raise newScore during the wait, and this call
         // still ends on its own total.
-        int NewScore = newScore;
+        int targetScore = newScore;
         yield return wait1;
         // Counts up from the total before this award, e.g. target 150 with amount 50 runs from
         // 100.
-        int start = NewScore - amount;
+        int start = targetScore - amount;
         for(float timer = 0; timer < 0.5f; timer += Time.deltaTime)
         {
-            float progress = timer / 0.5f;
-            score = (int)Mathf.Lerp(start, NewScore, progress);
+            float fraction = timer / 0.5f;
+            score = (int)Mathf.Lerp(start, targetScore, fraction);
             Refresh();
             yield return null;
         }
-        score = NewScore;
+        score = targetScore;
         Refresh();
     }
 
@@ -175,7 +175,7 @@ public class ScoreManager : MonoBehaviour
             gainHealthParticle.Play();
             gainHealthParticle2.Play();
             soundManager.HpGainSound();
-            StartCoroutine(FadeIn(hearts[health], true));
+            StartCoroutine(Fade(hearts[health], true));
             healthText.text = (3-health).ToString();
         }
     }
@@ -190,52 +190,51 @@ public class ScoreManager : MonoBehaviour
         wordManager.CheckHealth();
     }
 
-    IEnumerator FadeIn(Image target, bool fadeIn)
+    IEnumerator Fade(Image target, bool fadeIn)
     {
         if(fadeIn)
         {
-            float i = target.color.a;
+            float alpha = target.color.a;
             // Steps alpha 0.1 per frame and goes past 1 and 0, so partly faded hearts still finish
             // fully shown or hidden.
-            while (i < 1.1)
+            while (alpha < 1.1)
             {
-                target.color = new Color(1, 1, 1, i);
+                target.color = new Color(1, 1, 1, alpha);
                 yield return null;
-                i += 0.1f;
+                alpha += 0.1f;
             }
         }
         else
         {
-            float i = target.color.a;
-            while (i > -0.1)
+            float alpha = target.color.a;
+            while (alpha > -0.1)
             {
-                target.color = new Color(1, 1, 1, i);  
+                target.color = new Color(1, 1, 1, alpha);  
                 yield return null;
-                i -= 0.1f;
+                alpha -= 0.1f;
             }
         }
     }
 
     IEnumerator SummaryDisplay(Text target, float value, float interval, bool acc)
     {
-        // The field is named wait025 but waits 2.5 seconds, letting the summary panel appear
-        // before counting starts.
-        yield return wait025;
+        // Lets the summary panel appear before counting starts.
+        yield return wait2_5;
 
         float temp = 0;
         float start = 0;
 
         for(float timer = 0; timer < 1; timer += Time.deltaTime)
         {
-            float progress = timer / 1f;
+            float fraction = timer / 1f;
             if(!acc)
             {
-                temp = (int)Mathf.Lerp(start, value, progress);
+                temp = (int)Mathf.Lerp(start, value, fraction);
                 target.text = temp.ToString();
             }
             else
             {
-                temp = Mathf.Lerp(start, value, progress);
+                temp = Mathf.Lerp(start, value, fraction);
                 target.text = temp.ToString("F2") + "%";
             }
             yield return null;
@@ -349,8 +348,8 @@ public class ScoreManager : MonoBehaviour
         }
         else
             star = 5;
-        // star is 1 to 5 here, so it picks from the five entries in str.
-        endText.text = str[star-1];
+        // star is 1 to 5 here, so it picks from the five entries in starMessages.
+        endText.text = starMessages[star-1];
 
         for(int i = 0; i < star; i++)
         {
@@ -383,7 +382,7 @@ public class ScoreManager : MonoBehaviour
 
         for(int i = 0; i < 3; i++)
         {
-            StartCoroutine(FadeIn(hearts[i], true));
+            StartCoroutine(Fade(hearts[i], true));
             sylScore[i] = 0;
         }
         Refresh();
@@ -406,7 +405,7 @@ public class ScoreManager : MonoBehaviour
 
         for(int i = 0; i < 3; i++)
         {
-            StartCoroutine(FadeIn(hearts[i], true));
+            StartCoroutine(Fade(hearts[i], true));
         }
         Refresh();
     }

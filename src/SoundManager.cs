@@ -13,8 +13,8 @@ public class SoundManager : MonoBehaviour
     private AudioSource source;
     public AudioSource bgmSource, particleSource, bombSource;
     public AudioSource[] starSource;
-    private float startTime;
-    private int num = 0;
+    private float endTime;
+    private int typeClipIndex = 0;
     private bool fading = false;
 
     private WaitForSeconds wait02 = new WaitForSeconds(0.2f);
@@ -53,9 +53,9 @@ public class SoundManager : MonoBehaviour
     {
         // Left alone while the summary fades the music out, until Restart.
         if(fading) return;
-        // startTime is when the most recent sound ends; until then music drops to 1/1.3 of its
+        // Until the most recent sound ends, music drops to 1/1.3 of its
         // volume so the effect stands out.
-        if(GameManager.inGame && (Time.time <= startTime))
+        if(GameManager.inGame && (Time.time <= endTime))
             bgmSource.volume = GameManager.bgmVolume/1.3f;
         else
             bgmSource.volume = GameManager.bgmVolume;
@@ -64,31 +64,31 @@ public class SoundManager : MonoBehaviour
     public void ButtonSound()
     {
         source.PlayOneShot(buttonClip, 0.4f);
-        startTime = Time.time + buttonClip.length;
+        endTime = Time.time + buttonClip.length;
     }
 
     public void CloseSound()
     {
         source.PlayOneShot(closeClip, 0.4f);
-        startTime = Time.time + closeClip.length;
+        endTime = Time.time + closeClip.length;
     }
 
     public void PlaySound()
     {
         source.PlayOneShot(playClip);
-        startTime = Time.time + playClip.length;
+        endTime = Time.time + playClip.length;
     }
 
     public void UnlockSound()
     {
         source.PlayOneShot(unlockClip);
-        startTime = Time.time + unlockClip.length;
+        endTime = Time.time + unlockClip.length;
     }
 
     public void CompleteSound()
     {
         source.PlayOneShot(deathClip, 0.4f);
-        startTime = Time.time + deathClip.length;
+        endTime = Time.time + deathClip.length;
     }
 
     public void SummarySound()
@@ -96,13 +96,13 @@ public class SoundManager : MonoBehaviour
         source.PlayOneShot(resultClip, 0.5f);
         fading = true;
         StartCoroutine(FadeOut(bgmSource, 0.8f));
-        startTime = Time.time + resultClip.length;
+        endTime = Time.time + resultClip.length;
     }
 
     public void ScoreSound()
     {
         source.PlayOneShot(scoreClip, 1f);
-        startTime = Time.time + scoreClip.length;
+        endTime = Time.time + scoreClip.length;
     }
 
     public void ChopSound()
@@ -111,42 +111,42 @@ public class SoundManager : MonoBehaviour
         // source is playing and cuts off an earlier chop.
         source.clip = chopClip;
         source.Play();
-        startTime = Time.time + chopClip.length;
+        endTime = Time.time + chopClip.length;
     }
 
     public void CrackSound()
     {
         source.PlayOneShot(crackClip);
-        startTime = Time.time + crackClip.length;
+        endTime = Time.time + crackClip.length;
     }
 
     public void ShotSound()
     {
         source.PlayOneShot(shotClip);
-        startTime = Time.time + shotClip.length;
+        endTime = Time.time + shotClip.length;
     }
 
     public void TapSound()
     {
         source.PlayOneShot(tapClip, 0.3f);
-        startTime = Time.time + tapClip.length;
+        endTime = Time.time + tapClip.length;
     }
 
     public void FireSound()
     {
         source.PlayOneShot(fireClip, 0.7f);
-        startTime = Time.time + fireClip.length;
+        endTime = Time.time + fireClip.length;
     }
 
     public void TypeSound(float vol)
     {
-        source.PlayOneShot(typeClip[num], vol);
-        startTime = Time.time + typeClip[num].length;
+        source.PlayOneShot(typeClip[typeClipIndex], vol);
+        endTime = Time.time + typeClip[typeClipIndex].length;
         // Cycles the first three typing clips in turn so repeated keys do not always sound the
         // same.
-        num++;
-        if (num >= 3)
-            num = 0;
+        typeClipIndex++;
+        if (typeClipIndex >= 3)
+            typeClipIndex = 0;
     }
 
     IEnumerator EchoSound(AudioClip clip, float vol)
@@ -160,73 +160,73 @@ public class SoundManager : MonoBehaviour
         source.PlayOneShot(lastClip, 1f);
         source.PlayOneShot(lastClip2, 1f);
         // Ducking follows only the first clip's length, even though both clips play.
-        startTime = Time.time + lastClip.length;
+        endTime = Time.time + lastClip.length;
     }
 
     public void MisTypeSound()
     {
         source.PlayOneShot(misTypeClip);
-        startTime = Time.time + misTypeClip.length;
+        endTime = Time.time + misTypeClip.length;
     }
 
     public void HitSound()
     {
         source.PlayOneShot(hpLostClip);
-        startTime = Time.time + hpLostClip.length;
+        endTime = Time.time + hpLostClip.length;
     }
 
     public void HpGainSound()
     {
         source.PlayOneShot(hpGainClip);
-        startTime = Time.time + hpGainClip.length;
+        endTime = Time.time + hpGainClip.length;
     }
 
     public void PowerUpSound()
     {
         source.PlayOneShot(powerUpClip);
-        startTime = Time.time + powerUpClip.length;
+        endTime = Time.time + powerUpClip.length;
     }
 
     public void DangerSound()
     {
         source.PlayOneShot(dangerClip, 1f);
-        startTime = Time.time + dangerClip.length;
+        endTime = Time.time + dangerClip.length;
     }
 
     public void WinSound()
     {
         source.PlayOneShot(winClip, 0.7f);
-        startTime = Time.time + winClip.length;
+        endTime = Time.time + winClip.length;
     }
 
     public void RewardSound()
     {
         source.PlayOneShot(rewardClip, 1f);
-        startTime = Time.time + rewardClip.length;
+        endTime = Time.time + rewardClip.length;
     }
 
     public void DragonSound()
     {
         source.PlayOneShot(dragonClip);
-        startTime = Time.time + dragonClip.length;
+        endTime = Time.time + dragonClip.length;
     }
 
     public void WizardSound()
     {
         source.PlayOneShot(wizardClip);
-        startTime = Time.time + wizardClip.length;
+        endTime = Time.time + wizardClip.length;
     }
 
     public void ComboSound()
     {
         source.PlayOneShot(comboClip, 0.4f);
-        startTime = Time.time + comboClip.length;
+        endTime = Time.time + comboClip.length;
     }
 
     public void PlayOne(AudioClip audio)
     {
         source.PlayOneShot(audio);
-        startTime = Time.time + audio.length;
+        endTime = Time.time + audio.length;
     }
 
     public IEnumerator StopLoop()

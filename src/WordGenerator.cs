@@ -8,7 +8,7 @@ public class WordGenerator : MonoBehaviour
 
     static JSonWord[] myWordList;
 
-    static int num;
+    static int listIndex;
 
     public static WordGenerator instance;
 
@@ -23,14 +23,14 @@ public class WordGenerator : MonoBehaviour
             // Modes 2 and up pick a random list from 0 to 15, so case 16 is never reached here.
             if (GameManager.mode >= 2)
             {
-                num = UnityEngine.Random.Range(0, 16);
+                listIndex = UnityEngine.Random.Range(0, 16);
             }
            
-            // Bound comes from the list at num, but the entry is read at index, so every list
+            // Bound comes from the list at listIndex, but the entry is read at index, so every list
             // length must fit within myWordList.
-            int index = UnityEngine.Random.Range(0, myWordList[num].listLength);
+            int index = UnityEngine.Random.Range(0, myWordList[listIndex].listLength);
 
-            switch (num)
+            switch (listIndex)
             {
                 case 0:
                     // A null entry repeats the loop, and skips the length checks below.
@@ -96,44 +96,44 @@ public class WordGenerator : MonoBehaviour
 
             if (GameManager.mode >= 2 && word != null)
             {
-                bool lenghOk = false;
+                bool lengthOk = false;
                 // Stage sets the allowed length, such as 4 to 8 letters at stage 4; the loop
                 // repeats until it fits, so a stage with no fitting word never returns.
                 switch (GameManager.stage)
                 {
                     case 1:
-                        lenghOk = (word.Length <= 3);
+                        lengthOk = (word.Length <= 3);
                         break;
                     case 2:
-                        lenghOk = (word.Length <= 5);
+                        lengthOk = (word.Length <= 5);
                         break;
                     case 3:
-                        lenghOk = (word.Length >= 3 && word.Length <= 6);
+                        lengthOk = (word.Length >= 3 && word.Length <= 6);
                         break;
                     case 4:
-                        lenghOk = (word.Length >= 4 && word.Length <= 8);
+                        lengthOk = (word.Length >= 4 && word.Length <= 8);
                         break;
                     case 5:
-                        lenghOk = (word.Length >= 4 && word.Length <= 10);
+                        lengthOk = (word.Length >= 4 && word.Length <= 10);
                         break;
                     case 6:
-                        lenghOk = (word.Length >= 6 && word.Length <= 10);
+                        lengthOk = (word.Length >= 6 && word.Length <= 10);
                         break;
                     case 7:
-                        lenghOk = (word.Length >= 6 && word.Length <= 12);
+                        lengthOk = (word.Length >= 6 && word.Length <= 12);
                         break;
                     case 8:
-                        lenghOk = (word.Length >= 8 && word.Length <= 12);
+                        lengthOk = (word.Length >= 8 && word.Length <= 12);
                         break;
                     case 9:
-                        lenghOk = (word.Length >= 8 && word.Length <= 14);
+                        lengthOk = (word.Length >= 8 && word.Length <= 14);
                         break;
                     default:
-                        lenghOk = (word.Length >= 10);
+                        lengthOk = (word.Length >= 10);
                         break;
                 }
 
-                if (lenghOk)
+                if (lengthOk)
                     isWordOk = true;
                 else
                     isWordOk = false;
@@ -148,9 +148,7 @@ public class WordGenerator : MonoBehaviour
         // Length comes from list 17 while the word is read from the entry at index.
         int index = UnityEngine.Random.Range(0, myWordList[17].listLength);
 
-        string word = myWordList[index].projectile1;
-
-        return word;
+        return myWordList[index].projectile1;
     }
 
     public static string[] GetEliteWord()
@@ -174,10 +172,10 @@ public class WordGenerator : MonoBehaviour
     public static string GetShortWord()
     {
         string word = string.Empty;
-        // Only entries 0 to 14 are chosen; num above 10 leaves the result empty.
+        // Only entries 0 to 14 are chosen; listIndex above 10 leaves the result empty.
         int index = UnityEngine.Random.Range(0, 15);
 
-        switch (num)
+        switch (listIndex)
         {
             case 0:
                 word = myWordList[index].spelling1;
@@ -234,7 +232,7 @@ public class WordGenerator : MonoBehaviour
 
         // Reads GameManager mode and grade in Awake, so they must already be set; mode 1 grade 2
         // gives list 10.
-        num = GameManager.mode * 8 + GameManager.grade;
+        listIndex = GameManager.mode * 8 + GameManager.grade;
         
     }
 

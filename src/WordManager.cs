@@ -7,18 +7,17 @@ using Random = UnityEngine.Random;
 public class WordManager : MonoBehaviour
 {
     /// <summary>
-    /// Cached waits avoid allocating a new WaitForSeconds on every yield. The names do not always
-    /// match the durations, for example wait015 is 1.5 seconds.
+    /// Cached waits avoid allocating a new WaitForSeconds on every yield.
     /// </summary>
     WaitForSeconds wait05 = new WaitForSeconds(0.5f);
     WaitForSeconds wait08 = new WaitForSeconds(0.8f);
     WaitForSeconds wait1 = new WaitForSeconds(1f);
     WaitForSeconds wait3 = new WaitForSeconds(3f);
     WaitForSeconds wait4 = new WaitForSeconds(4f);
-    WaitForSeconds wait015 = new WaitForSeconds(1.5f);
-    WaitForSeconds wait012 = new WaitForSeconds(1.2f);
-    WaitForSeconds wait022 = new WaitForSeconds(2.2f);
-    WaitForSeconds wait025 = new WaitForSeconds(2.5f);
+    WaitForSeconds wait1_5 = new WaitForSeconds(1.5f);
+    WaitForSeconds wait1_2 = new WaitForSeconds(1.2f);
+    WaitForSeconds wait2_2 = new WaitForSeconds(2.2f);
+    WaitForSeconds wait2_5 = new WaitForSeconds(2.5f);
     WaitForSeconds wait60 = new WaitForSeconds(60f);
 
     public List<Word> words;
@@ -476,8 +475,7 @@ public class WordManager : MonoBehaviour
         }
         if (bossWord != null)
         {
-            var arr = bossWord.GetAllInitial();
-            foreach (var item in arr)
+            foreach (var item in bossWord.GetAllInitial())
             {
                 if (char.ToLower(str[0]) == item)
                 {
@@ -1249,7 +1247,6 @@ public class WordManager : MonoBehaviour
     /// </summary>
     IEnumerator Cleared()
     {
-        var get = false;
         player.CrossFade("Win", 0.2f);
         stageBanner.CrossFade("StageIn", 0.2f);
         soundManager.WinSound();
@@ -1266,7 +1263,7 @@ public class WordManager : MonoBehaviour
                 word.GetWordDisplay().RemoveWord(false);
             }
         }
-        yield return wait025;
+        yield return wait2_5;
         yield return wait05;
         Movement.speed = 0;
         movement.animator.Play("Transition");
@@ -1277,20 +1274,20 @@ public class WordManager : MonoBehaviour
         {
             flash.Play("Flash");
             flashMask.Play("TransIn");
-            yield return wait015;
+            yield return wait1_5;
 
             speechCanvas.gameObject.SetActive(true);
             // The speech canvas was just activated, so its layout is rebuilt now to size the
             // bubble before it is shown this frame.
             LayoutRebuilder.ForceRebuildLayoutImmediate(speechCanvas.transform.GetChild(0).GetComponent<RectTransform>());
             Movement.speed = 10;
-            yield return wait022;
+            yield return wait2_2;
             speech = string.Empty;
             speechCanvas.gameObject.SetActive(false);
             speechText.text = speech;
             floorManager.SetLight();
             Movement.speed = 0.1f;
-            yield return wait022;
+            yield return wait2_2;
             scoreManager.AddBossMultiplier(1);
             bossKill.Play("FadeOut");
             bossStage = false;
@@ -1308,7 +1305,7 @@ public class WordManager : MonoBehaviour
         {
             flash.Play("FlashStay");
             flashMask.Play("TransStay");
-            yield return wait015;
+            yield return wait1_5;
             if (GameManager.mode == 3)
             {
                 if (Tutorial.mountUnlocked)
@@ -1589,18 +1586,18 @@ public class WordManager : MonoBehaviour
     /// </summary>
     public Word GetFurthestEnemy()
     {
-        var nearest = words[0];
-        float dist = Vector3.Distance(nearest.GetWordDisplay().transform.position, player.transform.position);
+        var furthest = words[0];
+        float dist = Vector3.Distance(furthest.GetWordDisplay().transform.position, player.transform.position);
         for (int i = 0; i < words.Count; i++)
         {
             float temp = Vector3.Distance(words[i].GetWordDisplay().transform.position, player.transform.position);
             if (temp > dist)
             {
-                nearest = words[i];
+                furthest = words[i];
                 dist = temp;
             }
         }
-        return nearest;
+        return furthest;
     }
 
     public void UpdateGold()
@@ -1615,8 +1612,7 @@ public class WordManager : MonoBehaviour
 
     public void SpawnWordVisual(char ch)
     {
-        WordVisual wordVisual = Instantiate(wordVisualPrefab, wordVisualContainer).GetComponent<WordVisual>();
-        wordVisual.SetText(ch);
+        Instantiate(wordVisualPrefab, wordVisualContainer).GetComponent<WordVisual>().SetText(ch);
     }
 
     public void ClearContainer(bool playAnim)
@@ -1753,28 +1749,27 @@ public class WordManager : MonoBehaviour
     {
         if (words.Count > 0)
         {
-            var nearest = GetNearestEnemy();
-            nearest.isFreezed = true;
+            GetNearestEnemy().isFreezed = true;
         }
         yield return null;
     }
 
     /// <summary>
-    /// Despite the name nearest, this picks the furthest word. If it is the word being typed,
+    /// Picks the furthest word. If it is the word being typed,
     /// typing focus is dropped first so later input does not hit a removed word.
     /// </summary>
     IEnumerator KillOne()
     {
         if (words.Count > 0)
         {
-            var nearest = GetFurthestEnemy();
-            if (nearest == activeWord)
+            var furthest = GetFurthestEnemy();
+            if (furthest == activeWord)
             {
                 activeWord = null;
                 hasActiveWord = false;
             }
-            words.Remove(nearest);
-            nearest.GetWordDisplay().RemoveWord(false);
+            words.Remove(furthest);
+            furthest.GetWordDisplay().RemoveWord(false);
         }
         yield return null;
     }

@@ -63,9 +63,9 @@ public class WordTimer : MonoBehaviour
                 {
                     // Exactly one word spawns per tick; an elite replaces the normal word only
                     // when the roll is under 0.2 and no elite is up.
-                    float i = Random.Range(0f, 1f);
+                    float roll = Random.Range(0f, 1f);
                     //80% chance it won't be an elite word enemy
-                    if (i >= 0.2f)
+                    if (roll >= 0.2f)
                     {
                         wordManager.AddWord();
                     }
