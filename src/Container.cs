@@ -129,8 +129,7 @@ public class Container : MonoBehaviour
         if (x > lastX)
         {
             float dis = x - lastX;
-            Vector3 newpos = new Vector3(transform.position.x - dis, transform.position.y);
-            transform.position = newpos;
+            transform.position = new Vector3(transform.position.x - dis, transform.position.y);
         }
     }
 

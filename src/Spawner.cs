@@ -83,9 +83,7 @@ public class Spawner : MonoBehaviour
         // The offset (2, -7, 10) is subtracted, so the fire appears 2 left, 7 up and 10 nearer
         // than pos.
         var fire = Instantiate(firePrefab, pos - new Vector3(2, -7, 10), Quaternion.Euler(rotate));
-        var wordDisplay = fire.GetComponent<WordDisplay>();
-
-        return wordDisplay;
+        return fire.GetComponent<WordDisplay>();
     }
     public WordDisplay SpawnEnemy(int i)
     {
@@ -96,9 +94,7 @@ public class Spawner : MonoBehaviour
 
         // The overload moves and replays the particle again, so its placement is the one that
         // shows.
-        var wordDisplay = SpawnEnemy(spawnPos, i);
-
-        return wordDisplay;
+        return SpawnEnemy(spawnPos, i);
     }
     
     public WordDisplay SpawnEnemy(Vector3 pos, int i)
@@ -110,9 +106,7 @@ public class Spawner : MonoBehaviour
         spawnParticle.Play();
 
         var enemy = Instantiate(enemyPrefab[i], pos - Vector3.up * 3, Quaternion.Euler(rotate));
-        var wordDisplay = enemy.GetComponent<WordDisplay>();
-
-        return wordDisplay;
+        return enemy.GetComponent<WordDisplay>();
     }
     public void PlayDragon()
     {
@@ -130,18 +124,14 @@ public class Spawner : MonoBehaviour
 
         var enemy = Instantiate(elitePrefab, pos - Vector3.up * 3, Quaternion.Euler(rotate));
 
-        var wordDisplay = enemy.GetComponent<WordDisplay>();
-
-        return wordDisplay;
+        return enemy.GetComponent<WordDisplay>();
     }
     public WordDisplay SpawnBoss()
     {
         Vector3 rotate = new Vector3(0, 180, 0);
 
         var enemy = Instantiate(bossPrefab, transform.position, Quaternion.Euler(rotate));
-        var wordDisplay = enemy.GetComponent<WordDisplay>();
-
-        return wordDisplay;
+        return enemy.GetComponent<WordDisplay>();
     }
 
     /// <summary>

@@ -140,9 +140,7 @@ public class WordDisplay : MonoBehaviour
             array[randomIndex] = temp;
         }
 
-        string alpha2 = new string(array);
-
-        return alpha2;
+        return new string(array);
     }
 
     public void RemoveLetter()

@@ -16,11 +16,9 @@ public class WordInput : MonoBehaviour
             {
                 string keysPressed = Input.inputString;
 
-                char c;
                 for (int i = 0; i < keysPressed.Length; i++)
                 {
-                    c = keysPressed[i];
-                    wordManager.InputLetter(char.ToLower(c));
+                    wordManager.InputLetter(char.ToLower(keysPressed[i]));
                 }
             }
         }

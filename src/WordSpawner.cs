@@ -22,7 +22,6 @@ public class WordSpawner : MonoBehaviour
             Quaternion.identity, 
             wordCanvas);
         // Returns null if the container prefab has no Container component.
-        var container = go.GetComponent<Container>();
-        return container;
+        return go.GetComponent<Container>();
     }
 }
