@@ -31,8 +31,7 @@ public static partial class Scenes
         // Effects found by tag.
         Tagged(Obj("Finish"), "Finish").AddComponent<ParticleSystem>();
         Tagged(Obj("Lightning"), "Lightning").AddComponent<ParticleSystem>();
-        var floorCanvas = Obj("FloorCanvas");
-        floorCanvas.AddComponent<Animator>();
+        Obj("FloorCanvas").AddComponent<Animator>();
 
         // The player's rig, moving along the floors: child 5 is hidden at game over.
         var rig = Obj("PlayerRig");
@@ -54,8 +53,7 @@ public static partial class Scenes
         var doors = Obj("Doors", rig.transform);
         var spawnerObject = Tagged(Obj("Spawner", rig.transform), "Spawner");
         spawnerObject.transform.localPosition = new Vector3(0, 0, 120);
-        var trail = Obj("Trail", rig.transform);
-        trail.AddComponent<ParticleSystem>();
+        Obj("Trail", rig.transform).AddComponent<ParticleSystem>();
         var target = Tagged(Obj("Target", rig.transform), "Target");
         target.AddComponent<LightningTarget>();
         target.transform.localPosition = new Vector3(0, 5, 0);
@@ -283,8 +281,7 @@ public static partial class Scenes
         wordSpawner.containerPrefab = Container();
         wordSpawner.wordPrefab = wordSpawner.containerPrefab;
 
-        var marker = Obj("TargetMarker");
-        marker.AddComponent<UnityStandardAssets.SceneUtils.PlaceTargetWithMouse>();
+        Obj("TargetMarker").AddComponent<UnityStandardAssets.SceneUtils.PlaceTargetWithMouse>();
 
         // Achievements and their window.
         var achievementObject = Tagged(Obj("AchievementController"), "AchievementController");
@@ -496,12 +493,12 @@ public static partial class Scenes
         var lightning = Obj("LightningBolt");
         lightning.AddComponent<DigitalRuby.LightningBolt.LightningBoltScript>();
         container.lightningPrefab = Prefab(lightning);
-        var star = Obj("Bubble");
-        star.AddComponent<ParticleSystem>();
-        var bubbleParticle = star.AddComponent<BubbleParticle>();
-        bubbleParticle.animator = star.AddComponent<Animator>();
-        bubbleParticle.attractor = star.AddComponent<particleAttractorLinear>();
-        container.particlePrefab = Prefab(star);
+        var bubble = Obj("Bubble");
+        bubble.AddComponent<ParticleSystem>();
+        var bubbleParticle = bubble.AddComponent<BubbleParticle>();
+        bubbleParticle.animator = bubble.AddComponent<Animator>();
+        bubbleParticle.attractor = bubble.AddComponent<particleAttractorLinear>();
+        container.particlePrefab = Prefab(bubble);
         return Prefab(go);
     }
 }

@@ -78,7 +78,7 @@ public static partial class Scenes
         Btn("Back", game.BasicPlay.transform, game, "Back");
 
         game.SyllabusDiff = Panel("SyllabusDiff", canvas, false);
-        for (int i = 0; i < 3; i++) Btn(GameManager.difficultiesStr[i], game.SyllabusDiff.transform, game, "SyllabusB", i);
+        for (int i = 0; i < GameManager.difficultiesStr.Length; i++) Btn(GameManager.difficultiesStr[i], game.SyllabusDiff.transform, game, "SyllabusB", i);
         Btn("Back", game.SyllabusDiff.transform, game, "Back");
 
         game.SyllabusPlay = Panel("SyllabusPlay", canvas, false);

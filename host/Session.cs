@@ -50,7 +50,7 @@ public class Session : IDisposable
             case "drag": Drag(rest); break;
             case "tap": Find(rest)?.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver); break;
             case "click": Click(rest); break;
-            case "input": Type(rest); break;
+            case "input": FillInput(rest); break;
             case "wait": Wait(float.Parse(rest, CultureInfo.InvariantCulture)); return;
             case "show": Console.Write(Show()); return;
             case "quit": Quit = true; return;
@@ -110,7 +110,7 @@ public class Session : IDisposable
 
     /// <summary>Clears the named InputField and types TEXT into it, each character through its
     /// onValidateInput; on a Slider, moves it to that value.</summary>
-    void Type(string text)
+    void FillInput(string text)
     {
         var parts = text.Split(' ', 2);
         var go = Find(parts[0]);

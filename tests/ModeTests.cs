@@ -138,8 +138,7 @@ public class ModeTests
         int gold = GameManager.GetGold();
         ClearTheBoss(game);
         Assert.False(WordManager.bossStage);
-        var chest = words.bossChest.GetComponent<Animator>();
-        Assert.Equal("ChestClose", chest.currentState);
+        Assert.Equal("ChestClose", words.bossChest.GetComponent<Animator>().currentState);
         Assert.True(GameManager.GetGold() >= gold + 10 * 5 + 5);
         Assert.Empty(words.bossChest.rewardList);
         Assert.Equal(0, words.bossChest.transform.childCount - 2);

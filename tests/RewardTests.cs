@@ -52,8 +52,7 @@ public class RewardTests
         game.Survive(27);
         Assert.Null(GameObject.Find("Drone(Clone)"));
         game.Survive(4);
-        var drone = GameObject.Find("Drone(Clone)");
-        Assert.NotNull(drone);
+        Assert.NotNull(GameObject.Find("Drone(Clone)"));
         var score = game.Find<ScoreManager>().score;
         game.Do("tap Drone(Clone)", "wait 1.6");
         Assert.Equal(score + 500, game.Find<ScoreManager>().score);

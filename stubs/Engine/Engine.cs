@@ -216,8 +216,7 @@ namespace UnityEngine
                     if (mb.started || !mb.awoken || !Live(mb)) continue;
                     mb.started = true;
                     any = true;
-                    var result = Call(mb, "Start");
-                    if (result is IEnumerator routine) StartCoroutine(mb, routine);
+                    if (Call(mb, "Start") is IEnumerator routine) StartCoroutine(mb, routine);
                 }
             }
         }

@@ -131,8 +131,7 @@ namespace UnityEngine
                 var m = Engine.FindMethod(c.GetType(), methodName);
                 if (m == null) continue;
                 received = true;
-                var ps = m.GetParameters();
-                Engine.Invoke(c, m, ps.Length == 0 ? null : new[] { value });
+                Engine.Invoke(c, m, m.GetParameters().Length == 0 ? null : new[] { value });
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");

@@ -68,9 +68,8 @@ namespace UnityEngine
         /// objects of each pair of overlapping colliders where one is a trigger.</summary>
         internal static void Step()
         {
-            var live = Live();
             var boxes = new List<(Collider c, Vector3 min, Vector3 max)>();
-            foreach (var c in live)
+            foreach (var c in Live())
                 if (c.Bounds(out var min, out var max)) boxes.Add((c, min, max));
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < boxes.Count; i++)
